@@ -1,0 +1,9 @@
+using System;
+
+namespace AlraVio
+{
+    /// <summary>
+    /// Raised when a drop-down opens.
+    /// </summary>
+    public delegate void DroppedDownEventHandler(object sender, EventArgs e);
+}

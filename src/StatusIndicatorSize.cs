@@ -1,0 +1,7 @@
+namespace AlraVio
+{
+    /// <summary>
+    /// Sizes available for a status indicator.
+    /// </summary>
+    public enum StatusIndicatorSize { Large, Medium, Small };
+}
