@@ -46,7 +46,7 @@ namespace AlraVio
 
       private Label label1;
 
-      private GarveRa garveRa1;
+      private WelrevexListCheckBox garveRa1;
 
       private System.Windows.Forms.PictureBox applicationIconPb;
 
@@ -258,7 +258,7 @@ namespace AlraVio
          this.label1 = new System.Windows.Forms.Label();
          this.applicationIconPb = new System.Windows.Forms.PictureBox();
          this.allRightsReservedStringLbl = new System.Windows.Forms.Label();
-         this.garveRa1 = new AlraVio.GarveRa();
+         this.garveRa1 = new AlraVio.WelrevexListCheckBox();
          ((System.ComponentModel.ISupportInitialize)(this.applicationIconPb)).BeginInit();
          this.SuspendLayout();
          // 
