@@ -77,11 +77,11 @@ namespace AlraVio
 
             Register myReg = RegisterByAddress(RegisterIndex);
 
-            RegisterControl.ValueToBits(myReg);
-
             // Clears the field, then ORs in the new bits. For example, Value 0x12345678 with bits
             // 7..4 set to 0xA gives 0x123456A8. The uint cast keeps only the low 32 bits.
             myReg.Value = (uint)((myReg.Value & ~max) | (value << (ushort)LowerBit));
+
+            RegisterControl.ValueToBits(myReg);
 
             if (!NoCallBack)
             {
@@ -138,9 +138,9 @@ namespace AlraVio
 
             Register myReg = RegisterByAddress(RegisterIndex);
 
-            RegisterControl.ValueToBits(myReg);
-
             myReg.Value = Value;
+
+            RegisterControl.ValueToBits(myReg);
 
             {
                 // No callback is made here. The display is refreshed only when NoCallBack is true

@@ -317,14 +317,14 @@ namespace AlraVio
 
         /// <summary>
         /// Pairs BitInfo[i] with BitDescriptions[i] by position, so there must be at least as many
-        /// descriptions as fields. ResetValue is parsed as a plain decimal number, and uint.Parse
-        /// throws on anything else.
+        /// descriptions as fields. ResetValue is read by ConvertRegIndex.Convert, as hex with a
+        /// "0x" prefix (the form Save writes) or else as decimal; unreadable text gives 0.
         /// </summary>
         public static void DefaultBits(Register currentRegister)
         {
             for (int i = 0; i < currentRegister.BitInfo.Count; i++)
             {
-                currentRegister.BitInfo[i].Value = uint.Parse(currentRegister.BitDescriptions[i].ResetValue);
+                currentRegister.BitInfo[i].Value = (uint)ConvertRegIndex.Convert(currentRegister.BitDescriptions[i].ResetValue);
             }
         }
         /// <summary>
@@ -451,10 +451,11 @@ namespace AlraVio
             {
                 regIndex = Convert.ToUInt32(currentRegister.RegIndex);
             }
-            // Eight bits are drawn per row, numbered top-down from bit BitLength - 1. Only 8 and
-            // 16 bits get fewer than 4 rows.
+            // Eight bits are drawn per row, numbered top-down from bit BitLength - 1: 8, 16 and 24
+            // bits get 1, 2 and 3 rows, anything else 4.
             if (currentRegister.BitLength == 8) numRows = 1;
             if (currentRegister.BitLength == 16) numRows = 2;
+            if (currentRegister.BitLength == 24) numRows = 3;
             
             // E.g. RegIndex "0x1A" shows "26d  001Ah".
             str = regIndex.ToString() + "d  " + regIndex.ToString("X4") + "h";

@@ -439,15 +439,14 @@ namespace AlraVio
 
         protected override void OnKeyUp(KeyEventArgs kevent)
         {
-            // Only a key release that follows a Space press raises Click. Other keys released
-            // without that press do nothing here.
+            // Clears the pressed look set by the Space press; the base class raises Click for the
+            // Space release.
             if (pressed)
             {
                 pressed = false;
-                OnClick(EventArgs.Empty);
                 this.Invalidate();
             }
-            base.OnKeyDown(kevent);
+            base.OnKeyUp(kevent);
         }
     }
 }

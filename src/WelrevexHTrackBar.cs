@@ -194,8 +194,8 @@ namespace AlraVio
         }
 
         /// <summary>
-        /// This holds the last value reported during a drag. Scroll and change events fire once per
-        /// step, not on every mouse move.
+        /// This holds the value when a drag starts, then the last value reported during it. Scroll
+        /// and change events fire once per step, not on every mouse move.
         /// </summary>
         int oldValue;
 
@@ -281,6 +281,7 @@ namespace AlraVio
             if (knobHotRect.Contains(mevent.Location))
             {
                 mouseDownPoint = mevent.Location;
+                oldValue = _value;
                 isDragging = true;
             }
             else

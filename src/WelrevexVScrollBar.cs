@@ -58,7 +58,7 @@ namespace AlraVio
             decButtonRect.Height = buttonSize;
 
             incButtonRect.X = 0;
-            incButtonRect.Y = clientRect.Height - decButtonRect.Height;
+            incButtonRect.Y = clientRect.Bottom - decButtonRect.Height;
             incButtonRect.Width = clientRect.Width;
             incButtonRect.Height = buttonSize;
 

@@ -22,8 +22,9 @@ namespace AlraVio.Support
         }
         
         /// <summary>
-        /// Walks the ParentOffset chain up to its root. A chain that loops back on itself never
-        /// ends the loop.
+        /// Adds the Location of each overlay up the ParentOffset chain, on the axes that this
+        /// overlay's ParentOffsetType selects. A chain that loops back on itself never ends the
+        /// loop.
         /// </summary>
         public Point GetParentOffset()
         {
@@ -33,6 +34,8 @@ namespace AlraVio.Support
             for (Overlay thisOverlay = this.ParentOffset; thisOverlay != null; thisOverlay = thisOverlay.ParentOffset)
             {
                 // Traverse the Overlay Tree
+                if ((ParentOffsetType & eParentOffsetType.eOffsetX) != 0) offsetX += thisOverlay.Location.X;
+                if ((ParentOffsetType & eParentOffsetType.eOffsetY) != 0) offsetY += thisOverlay.Location.Y;
             }
             
             Point parentOffset = new Point(offsetX, offsetY);

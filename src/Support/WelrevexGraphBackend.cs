@@ -458,10 +458,9 @@ namespace AlraVio.Support
 
         private void FindEdgeCulledOut(XYPair xYPair, Rectangle graphRect)
         {
-            // This compares the data value x with screen-pixel edges, not RenderedPointX. A point
-            // off the top or bottom leaves the edge unchanged.
-            if (xYPair.x < graphRect.Left) xYPair.RenderedNotVisibleEdge = XYPair.eRenderedNotVisibleEdge.eLeftEdge;
-            if (xYPair.x > graphRect.Right) xYPair.RenderedNotVisibleEdge = XYPair.eRenderedNotVisibleEdge.eRightEdge;
+            // A point off the top or bottom leaves the edge unchanged.
+            if (xYPair.RenderedPointX < graphRect.Left) xYPair.RenderedNotVisibleEdge = XYPair.eRenderedNotVisibleEdge.eLeftEdge;
+            if (xYPair.RenderedPointX > graphRect.Right) xYPair.RenderedNotVisibleEdge = XYPair.eRenderedNotVisibleEdge.eRightEdge;
 
         }
 
@@ -707,9 +706,7 @@ namespace AlraVio.Support
                     {
                         yTickRect = new RectangleF(left - axisInfo.MajorTickLength - axisInfo.narrowVScrollBar.ScrollBarWidth + 1, top,
                              (float)axisInfo.MajorTickLength, (float)height);
-                        // Unlike the horizontal bar, the thumb ratio here is fixed at 0.3 instead
-                        // of using vsize.
-                        axisInfo.narrowVScrollBar.ScrollBarSizeRatio = 0.3f;
+                        axisInfo.narrowVScrollBar.ScrollBarSizeRatio = vsize;
                         Rectangle rect = new Rectangle((int)yTickRect.X + axisInfo.narrowVScrollBar.ScrollBarWidth, (int)yTickRect.Y,
                             (int)axisInfo.narrowVScrollBar.ScrollBarWidth, (int)yTickRect.Height);
                         axisInfo.narrowVScrollBar.ClientRectangleF = rect;
@@ -721,8 +718,6 @@ namespace AlraVio.Support
                               (float)axisInfo.MajorTickLength, (float)height);
                     }
 
-                    // Y ticks are drawn whenever this block runs. DrawAxisYTicks does not gate
-                    // them the way DrawAxisXTicks gates the X ticks.
                     for (double y = loopYStart; y <= loopYEnd; y += axisInfo.GridYMinor)
                     {
                         float ax, ay, bx, by;
@@ -755,10 +750,11 @@ namespace AlraVio.Support
                             if (isMajorGridLine) ticklength = axisInfo.MajorTickLength;
                             ax = (float)yTickRect.X + yTickRect.Width - ticklength;
                             bx = ax + ticklength;
-                            using (Pen pen = new Pen(colorTick, 1))
-                            {
-                                graphics.DrawLine(pen, ax, ay, bx, by);
-                            }
+                            if (axisInfo.DrawAxisYTicks)
+                                using (Pen pen = new Pen(colorTick, 1))
+                                {
+                                    graphics.DrawLine(pen, ax, ay, bx, by);
+                                }
                             if (axisInfo.DrawYTickLabels)
                             {
                                 if (isMajorGridLine)

@@ -121,15 +121,15 @@ namespace AlraVio.Common.Helpers
         }
 
         /// <summary>
-        /// Centers a rectangle on the parent's client area sized to the measured text, widened by 2
-        /// pixels on each side. Empty text gets a 2-pixel-wide box at the center, with the height
-        /// of one digit, so the cursor still has a place.
+        /// Centers a rectangle on the value area (ClientRectangle) sized to the measured text, widened
+        /// by 2 pixels on each side. Empty text gets a 2-pixel-wide box at the center, with the
+        /// height of one digit, so the cursor still has a place.
         /// </summary>
         private Rectangle CalculateTextRectangle(Graphics graphics, Font font, string str)
         {
             // find center of rectangle
-            float xCenter = parent.ClientRectangle.Left + (parent.ClientRectangle.Width + 4) / 2.0f;
-            float yCenter = parent.ClientRectangle.Top + (parent.ClientRectangle.Height) / 2.0f;
+            float xCenter = clientRectangle.Left + (clientRectangle.Width + 4) / 2.0f;
+            float yCenter = clientRectangle.Top + (clientRectangle.Height) / 2.0f;
 
             // find size of test string
             // make rectangle
@@ -146,8 +146,8 @@ namespace AlraVio.Common.Helpers
             }
             else
             {
-                xCenter = parent.ClientRectangle.Left + parent.ClientRectangle.Width / 2.0f;
-                yCenter = parent.ClientRectangle.Top + parent.ClientRectangle.Height / 2.0f;
+                xCenter = clientRectangle.Left + clientRectangle.Width / 2.0f;
+                yCenter = clientRectangle.Top + clientRectangle.Height / 2.0f;
                 sizef = graphics.MeasureString(@"8", font);
                 float xHalf = sizef.Width / 2;
                 float yHalf = sizef.Height / 2;
@@ -305,6 +305,10 @@ namespace AlraVio.Common.Helpers
         internal bool ExtendedKeyPressed(eExtendedKey extendedKey, int character)
         {
             bool processed = true;
+            // The text can be replaced while the cursor stays (a step, a commit), so the cursor is
+            // first brought back within it.
+            if (cursorCharacterPosition > stringValue.Length)
+                cursorCharacterPosition = stringValue.Length;
             switch (extendedKey)
             {
                 case eExtendedKey.eKey_Up:
