@@ -524,14 +524,13 @@ namespace AlraVio
 	            float ccwH;
 	            float newH;
 
-	            // Hues here are used as if normalised to 0..1 for the wrap, yet ColorToHSV returns
-	            // degrees from Color.GetHue.
-	            cwH = (c1.h >= c2.h) ? c1.h - c2.h : (1 + c1.h - c2.h);     // distance between H in C1 and H in C2 clockwise, 
-	            ccwH = (c1.h >= c2.h) ? (1 + c2.h - c1.h) : c2.h - c1.h;    // distance between H in C1 and H in C2 counter-clockwise.
-	            // Picks the shorter direction. A result outside 0..1 is wrapped back once.
+	            // Hues are degrees from Color.GetHue, so the wrap is at 360.
+	            cwH = (c1.h >= c2.h) ? c1.h - c2.h : (360 + c1.h - c2.h);     // distance between H in C1 and H in C2 clockwise, 
+	            ccwH = (c1.h >= c2.h) ? (360 + c2.h - c1.h) : c2.h - c1.h;    // distance between H in C1 and H in C2 counter-clockwise.
+	            // Picks the shorter direction. A result outside 0..360 is wrapped back once.
 	            newH = (ccwH <= cwH) ? c1.h + ccwH * p : c1.h - cwH * p;
-	            if (newH < 0) newH = 1 + newH;
-	            if (newH > 1) newH--;
+	            if (newH < 0) newH = 360 + newH;
+	            if (newH > 360) newH -= 360;
 
 	            float newS = ((1 - p) * c1.s) + (p * c2.s);
 	            float newV = ((1 - p) * c1.v) + (p * c2.v);
@@ -1165,7 +1164,7 @@ namespace AlraVio
 	    /// <summary>
 	    /// Advances the needle one step as a damped spring: acceleration is NeedleSpeed times the
 	    /// remaining distance, applied only while the speed is under NeedleMaxSpeed. Called from
-	    /// the worker thread under the static mutex, then Invalidate() requests a repaint.
+	    /// the worker thread under the static mutex, then a repaint is posted to the UI thread.
 	    /// </summary>
 	    private void moveHand()
 	    {
@@ -1174,11 +1173,12 @@ namespace AlraVio
 			    return;
 		    }
 
-		    // With animation off the needle jumps to the target, but the block below still runs
-		    // once more on the already-reached position.
+		    // With animation off the needle jumps to the target and is repainted there; the block
+		    // below may still run once more on the already-reached position.
 		    if (Animate == false)
 		    {
 			    handPosition = handTarget;
+			    if (IsHandleCreated) BeginInvoke(new MethodInvoker(Invalidate));
 		    }
 
 		    // A value of -1 means no previous step is timed, so the first call only records the
@@ -1222,7 +1222,9 @@ namespace AlraVio
 				    lastHandMoveTime = GetTime();
 			    }
 
-			    Invalidate();				
+			    // Repaint on the UI thread: Invalidate from this worker thread races the paint
+			    // under Mono. Before the handle exists there is nothing to repaint.
+			    if (IsHandleCreated) BeginInvoke(new MethodInvoker(Invalidate));
 		    }
 		    else
 		    {

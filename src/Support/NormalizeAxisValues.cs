@@ -34,8 +34,8 @@ namespace AlraVio.Support
 
             // Scale resolution the same way as the axis values
             RESOLUTION = resolution * MS_MULTIPLIER;
-            // This value is not scaled by MS_MULTIPLIER, unlike RESOLUTION.
-            RESOLUTION_Y_MULTIPLY_5 = resolution * 5;
+            // Five resolutions, scaled like RESOLUTION
+            RESOLUTION_Y_MULTIPLY_5 = RESOLUTION * 5;
 
             trueResolution = RESOLUTION / MS_MULTIPLIER;
         }

@@ -149,23 +149,26 @@ namespace AlraVio.Support
         #region AutoAxis
         public double AutoAxisXDelta()
         {
-            return 5.0f;
-        }
-
-        public double AutoAxisXMin()
-        {
-            // Base the scale off the XSpan as a power of 10 / or a multiple of
+            // Base the scale off the XSpan as a power of 10, one decade below the span's own,
+            // e.g. a span of 254 gives a step of 10.
             double range = this.MaxX() - this.MinX();
-            double d = Math.Log10(range);
+            double d = Math.Floor(Math.Log10(range));
             d -= 1.0f;
 
-            double mi = Math.Pow(10.0f, d);
-            return 5.0f;
+            return Math.Pow(10.0f, d);
+        }
+
+        // MinX and MaxX rounded outward to multiples of the step, e.g. 3..257 gives 0..260.
+        public double AutoAxisXMin()
+        {
+            double mi = AutoAxisXDelta();
+            return Math.Floor(this.MinX() / mi) * mi;
         }
 
         public double AutoAxisXMax()
         {
-            return 5.0f;
+            double mi = AutoAxisXDelta();
+            return Math.Ceiling(this.MaxX() / mi) * mi;
         }
         #endregion
 
