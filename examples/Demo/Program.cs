@@ -58,7 +58,9 @@ namespace AlraVio.Demo
             {
                 foreach (Register register in registers) bank[ConvertRegIndex.Convert(register.RegIndex)] = register.GetValue();
             };
-            viewer.LoadDescriptionData(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Registers.xml"));
+            // Loaded once the form is laid out: Mono does not move a hidden anchored button (Write
+            // Register hides for a read-only register) when its parent is resized.
+            Load += (s, e) => viewer.LoadDescriptionData(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Registers.xml"));
             var page = new TabPage("Registers");
             page.Controls.Add(viewer);
             return page;
