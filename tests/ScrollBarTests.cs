@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,56 +10,36 @@ namespace AlraVio.Tests
     /// </summary>
     public class ScrollBarTests
     {
-        /// <summary>What a test needs from either bar: mouse input and the laid-out parts.</summary>
-        interface IBar
+        /// <summary>Either bar, with its mouse handlers and laid-out parts reached by reflection.</summary>
+        sealed class TestedBar
         {
-            WelrevexScrollBar Bar { get; }
-            void Mouse(int kind, PointF p);
-            RectangleF Dec { get; }
-            RectangleF Inc { get; }
-            RectangleF Knob { get; }
-            int Offset { get; }
-            int OffsetMin { get; }
-            int OffsetMax { get; }
-        }
+            public readonly WelrevexScrollBar Bar;
+            public TestedBar(WelrevexScrollBar bar) { Bar = bar; }
 
-        sealed class VBar : WelrevexVScrollBar, IBar
-        {
-            public WelrevexScrollBar Bar => this;
+            T Field<T>(string name)
+            {
+                return (T)typeof(WelrevexScrollBar).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bar);
+            }
+
             public void Mouse(int kind, PointF p)
             {
+                string handler = kind == Down ? "OnMouseDown" : kind == Move ? "OnMouseMove" : "OnMouseUp";
                 MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, (int)p.X, (int)p.Y, 0);
-                if (kind == 0) OnMouseDown(e); else if (kind == 1) OnMouseMove(e); else OnMouseUp(e);
+                Bar.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Bar, new object[] { e });
             }
-            public RectangleF Dec => decButtonRect;
-            public RectangleF Inc => incButtonRect;
-            public RectangleF Knob => knobRect;
-            public int Offset => knobOffset;
-            public int OffsetMin => knobOffsetMin;
-            public int OffsetMax => knobOffsetMax;
-        }
-
-        sealed class HBar : WelrevexHScrollBar, IBar
-        {
-            public WelrevexScrollBar Bar => this;
-            public void Mouse(int kind, PointF p)
-            {
-                MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, (int)p.X, (int)p.Y, 0);
-                if (kind == 0) OnMouseDown(e); else if (kind == 1) OnMouseMove(e); else OnMouseUp(e);
-            }
-            public RectangleF Dec => decButtonRect;
-            public RectangleF Inc => incButtonRect;
-            public RectangleF Knob => knobRect;
-            public int Offset => knobOffset;
-            public int OffsetMin => knobOffsetMin;
-            public int OffsetMax => knobOffsetMax;
+            public RectangleF Dec => Field<RectangleF>("decButtonRect");
+            public RectangleF Inc => Field<RectangleF>("incButtonRect");
+            public RectangleF Knob => Field<RectangleF>("knobRect");
+            public int Offset => Field<int>("knobOffset");
+            public int OffsetMin => Field<int>("knobOffsetMin");
+            public int OffsetMax => Field<int>("knobOffsetMax");
         }
 
         const int Down = 0, Move = 1, Up = 2;
 
-        static IBar Make(bool vertical)
+        static TestedBar Make(bool vertical)
         {
-            IBar bar = vertical ? (IBar)new VBar() : new HBar();
+            TestedBar bar = new TestedBar(vertical ? (WelrevexScrollBar)new WelrevexVScrollBar() : new WelrevexHScrollBar());
             bar.Bar.Location = new Point(10, 10);
             bar.Bar.Size = vertical ? new Size(20, 200) : new Size(200, 20);
             return bar;
@@ -70,7 +51,7 @@ namespace AlraVio.Tests
         }
 
         /// <summary>The knob's leading edge as painted, along the bar's axis.</summary>
-        static float KnobStart(IBar bar, bool vertical)
+        static float KnobStart(TestedBar bar, bool vertical)
         {
             return vertical ? bar.Knob.Y : bar.Knob.X;
         }
@@ -80,7 +61,7 @@ namespace AlraVio.Tests
         [InlineData(false)]
         public void EndButtonsStepValueBySmallChangeAndRaiseValueChanged(bool vertical)
         {
-            IBar bar = Make(vertical);
+            TestedBar bar = Make(vertical);
             bar.Bar.Value = 50;
             bar.Bar.SmallChange = 5;
             int changes = 0;
@@ -114,7 +95,7 @@ namespace AlraVio.Tests
         [InlineData(false)]
         public void DraggingTheKnobSetsValueInProportionAndTheFarEndGivesMaximum(bool vertical)
         {
-            IBar bar = Make(vertical);
+            TestedBar bar = Make(vertical);
             using (new FormHost(bar.Bar))
             {
                 PointF grip = Middle(bar.Knob);
@@ -150,7 +131,7 @@ namespace AlraVio.Tests
         [InlineData(false)]
         public void ValueSetByCodeIsKeptInRangeAndPlacesTheKnob(bool vertical)
         {
-            IBar bar = Make(vertical);
+            TestedBar bar = Make(vertical);
             bar.Bar.Minimum = 10;
             bar.Bar.Maximum = 30;
             bar.Bar.Value = 500;
