@@ -340,9 +340,14 @@ namespace AlraVio
             readerSettings.XmlResolver = null;
             XmlReader myXmlReader = XmlReader.Create(myFileStream, readerSettings);
 
-            regs = (RegisterDescriptors)mySerializer.Deserialize(myXmlReader);
-
-            myFileStream.Close();
+            try
+            {
+                regs = (RegisterDescriptors)mySerializer.Deserialize(myXmlReader);
+            }
+            finally
+            {
+                myFileStream.Close();
+            }
 
             // The map must be built before DisplayRegister below, because that looks registers up
             // through it.
@@ -357,9 +362,8 @@ namespace AlraVio
             // Nodes[0] throws if the file describes no registers.
             lastSelected = treeView1.Nodes[0];
 
-            // Shows the register whose index is 0, which need not be the first node. If there is
-            // none, nothing is displayed.
-            DisplayRegister(0);
+            // Shows the first node's register, the one lastSelected stands for.
+            DisplayRegister(ConvertRegIndex.Convert(regs.RegisterDescriptions[0].RegIndex));
 
 
         }
@@ -472,9 +476,9 @@ namespace AlraVio
                     {
                         Register myReg = RegisterByAddress((uint)lastRegIndex);
 
-                        RegisterControl.ValueToBits(myReg);
-
                         myReg.Value = value;
+
+                        RegisterControl.ValueToBits(myReg);
 
                         DisplayRegister(lastRegIndex);
                     }
@@ -566,9 +570,9 @@ namespace AlraVio
                 // case-insensitive substring search over field names.
                 if (cboSearch.Text == "*")
                 {
-                    for (int i = 0; i < regMap.Count; i++)
+                    foreach (uint i in regMap.Keys)
                     {
-                        Register myReg = RegisterByAddress((uint)i);
+                        Register myReg = RegisterByAddress(i);
                         if (myReg != null)
                         {
                             foreach (BitDescription bd in myReg.BitDescriptions)
@@ -580,7 +584,7 @@ namespace AlraVio
                                     item.Text = bd.Name;
                                     // Value holds the register index that the selection handlers
                                     // use to pick a tree node.
-                                    item.Value = i;
+                                    item.Value = (int)i;
 
                                     cboSearch.Items.Add(item);
 
@@ -595,9 +599,9 @@ namespace AlraVio
                 else
                 {
 
-                    for (int i = 0; i < regMap.Count; i++)
+                    foreach (uint i in regMap.Keys)
                     {
-                        Register myReg = RegisterByAddress((uint)i);
+                        Register myReg = RegisterByAddress(i);
                         if (myReg != null)
                         {
                             foreach (BitDescription bd in myReg.BitDescriptions)
@@ -606,7 +610,7 @@ namespace AlraVio
                                 {
                                     ComboboxItem item = new ComboboxItem();
                                     item.Text = bd.Name;
-                                    item.Value = i;
+                                    item.Value = (int)i;
 
                                     cboSearch.Items.Add(item);
 
@@ -658,7 +662,7 @@ namespace AlraVio
             {
                 int i = (cboSearch.SelectedItem as ComboboxItem).Value;
 
-                treeView1.SelectedNode = treeView1.Nodes[i];
+                treeView1.SelectedNode = treeView1.Nodes[regs.RegisterDescriptions.IndexOf(RegisterByAddress((uint)i))];
 
                 if (!comboBoxContains(cboHistory, cboSearch.SelectedItem.ToString()))
                 {
@@ -689,7 +693,7 @@ namespace AlraVio
             {
                 int i = (cboHistory.SelectedItem as ComboboxItem).Value;
 
-                treeView1.SelectedNode = treeView1.Nodes[i];
+                treeView1.SelectedNode = treeView1.Nodes[regs.RegisterDescriptions.IndexOf(RegisterByAddress((uint)i))];
 
             }
         }
@@ -705,6 +709,8 @@ namespace AlraVio
           
 
             Register myReg = RegisterByAddress((uint)lastRegIndex);
+            if (myReg == null)
+                return;
 
             uint value = myReg.Value;
 

@@ -244,11 +244,11 @@ namespace AlraVio
             return true;
         }
         /// <summary>
-        /// Shows a message and returns 0 for text that doesn't parse. Hex input must be bare
+        /// Shows a message and returns null for text that doesn't parse. Hex input must be bare
         /// digits, so a "0x" prefix or "h" suffix is rejected. The result isn't limited to Span
         /// here.
         /// </summary>
-        private uint ParseFormat(string str, int span, eBitFormat bitFormat)
+        private uint? ParseFormat(string str, int span, eBitFormat bitFormat)
         {
             uint r;
             switch (bitFormat)
@@ -257,7 +257,7 @@ namespace AlraVio
                     if (!BinaryAsciiToHex(str, out r))
                     {
                         MessageBox.Show("'" + str + "' is an Invalid Binary Number");
-                        return 0;
+                        return null;
                     }
                     return r;
 
@@ -266,7 +266,7 @@ namespace AlraVio
                     if (!uint.TryParse(str, out r))
                     {
                         MessageBox.Show("'" + str + "' is an Invalid Decimal Number");
-                        return 0;
+                        return null;
                     }
                     return r;
                     
@@ -274,7 +274,7 @@ namespace AlraVio
                     if (!uint.TryParse(str, NumberStyles.HexNumber, null, out r))
                     {
                         MessageBox.Show("'" + str + "' is an Invalid Hex Number");
-                        return 0;
+                        return null;
                     }
                     return r;
                     
@@ -557,8 +557,8 @@ namespace AlraVio
                         gfxRegister.DrawString(str, bitFormatHintFont, brushText, rect2, stringFormat);
                         stringFormat.LineAlignment = StringAlignment.Center;
                         stringFormat.Alignment = StringAlignment.Center;
-                        Pen activePen = new Pen(SystemColors.ActiveBorder);                        
-                        gfxRegister.DrawRectangle(activePen, rectValue);                     
+                        using (Pen activePen = new Pen(SystemColors.ActiveBorder))
+                            gfxRegister.DrawRectangle(activePen, rectValue);
                     }
                     else
                         brush = valueNormalBackground;
@@ -700,6 +700,8 @@ namespace AlraVio
             // Everything is drawn to memBitmap first and copied in one call, so the control never
             // shows a half-drawn register.
             e.Graphics.DrawImage(memBitmap, 0, 0);
+            gfxRegister.Dispose();
+            stringFormat.Dispose();
         }
 
         /// <summary>
@@ -710,6 +712,8 @@ namespace AlraVio
         {
             if (memBitmap == null || memBitmap.Width != this.Width - SCROLLBAR_WIDTH || memBitmap.Height != Height)
             {
+                if (memBitmap != null)
+                    memBitmap.Dispose();
                 memBitmap = new Bitmap(this.Width - SCROLLBAR_WIDTH, this.Height);
 
                 scrollBar.Left = this.Width - SCROLLBAR_WIDTH;
@@ -820,12 +824,13 @@ namespace AlraVio
                 Rectangle rect2 = new Rectangle(rect.X, rect.Y - 20, rect.Width, rect.Height + 20);
                 Invalidate(rect2);
 
-                // A rejected entry comes back from ParseFormat as 0 and is packed and written like
-                // any other value.
-                bitInfoEditing.Value = ParseFormat(str, bitInfoEditing.Span, bitInfoEditing.bitFormat);
+                // A rejected entry (null from ParseFormat) cancels the edit: the field keeps its
+                // value and nothing is written.
+                uint? parsed = ParseFormat(str, bitInfoEditing.Span, bitInfoEditing.bitFormat);
+                bitInfoEditing.Value = parsed ?? bitInfoEditing.Value;
                 BitsToValue(currentRegister);
 
-                if (ConvertRegIndex.Convert(currentRegister.RegIndex) > -1)
+                if (parsed.HasValue && ConvertRegIndex.Convert(currentRegister.RegIndex) > -1)
                 {
                     // The write callback takes the value by ref and may replace it. If it changed,
                     // the fields are split again so the display shows the returned value.
@@ -944,9 +949,9 @@ namespace AlraVio
 
                             textBox.Text = FormatValue(bitInfoEditing.Value, bitInfoEditing.Span, bitInfoEditing.bitFormat, true);
 
-                            // The entry can be no longer than the initial formatted text, e.g. 3
-                            // characters for "005" in a 10-bit decimal field.
-                            textBox.MaxLength = textBox.Text.Length;
+                            // The entry can be no longer than the field's largest value in this
+                            // format, e.g. 3 characters for "255" in an 8-bit decimal field.
+                            textBox.MaxLength = FormatValue((uint)((1L << bitInfoEditing.Span) - 1), bitInfoEditing.Span, bitInfoEditing.bitFormat, true).Length;
 
                             textBox.BackColor = valueNormalBackground.Color;
                             textBox.BorderStyle = BorderStyle.FixedSingle;
@@ -1014,19 +1019,25 @@ namespace AlraVio
         private void hexMenuItem_Click(object sender, EventArgs e)
         {
             bitInfoRightClick.bitFormat = eBitFormat.eHex;
-            Invalidate(bitInfoRightClick.ValueRectangle);
+            Rectangle rect = bitInfoRightClick.ValueRectangle;
+            rect.Offset(0, scrollYOffset);
+            Invalidate(rect);
         }
 
         private void BinaryMenuItem_Click(object sender, EventArgs e)
         {
             bitInfoRightClick.bitFormat = eBitFormat.eBinary;
-            Invalidate(bitInfoRightClick.ValueRectangle);
+            Rectangle rect = bitInfoRightClick.ValueRectangle;
+            rect.Offset(0, scrollYOffset);
+            Invalidate(rect);
         }
 
         private void decimalMenuItem_Click(object sender, EventArgs e)
         {
             bitInfoRightClick.bitFormat = eBitFormat.eDec;
-            Invalidate(bitInfoRightClick.ValueRectangle);
+            Rectangle rect = bitInfoRightClick.ValueRectangle;
+            rect.Offset(0, scrollYOffset);
+            Invalidate(rect);
         }
 
         private void RegisterControl_Load(object sender, EventArgs e)

@@ -264,5 +264,88 @@ namespace AlraVio.Tests
             Assert.Equal(0x413200u, pll.GetValue());    // PLL_BYPASS "1", PRE_DIV "1", PLL_MULT "0x32"
             viewer.Dispose();
         }
+        [Fact]
+        public void FieldEditTakesTheFieldsWholeRangeAndARejectedEntryWritesNothing()
+        {
+            DalvaTix viewer = NewViewer();
+            using (new FormHost(viewer))
+            {
+                var register = Get<RegisterControl>(viewer, "register1");
+                viewer.SelectRegister(2);
+                viewer.RegisterByAddress(2).BitInfo.Single(b => b.Name == "PLL_MULT").bitFormat = eBitFormat.eDec;
+                Paint(register);
+                ClickField(register, "PLL_MULT");
+                TextBox box = register.Controls.OfType<TextBox>().Single();
+                Assert.Equal(3, box.MaxLength);         // room for "255"
+                box.Text = "200";
+                Raise(box, "OnKeyPress", new KeyPressEventArgs('\r'));
+                Assert.Equal((2, 200u << 8), writes.Last());
+
+                int writeCount = writes.Count;
+                ClickField(register, "PLL_FRAC");
+                register.Controls.OfType<TextBox>().Single().Text = "zz";
+                // The rejection shows a message box; a timer closes it from inside its modal loop.
+                var closer = new Timer { Interval = 200 };
+                closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) if (!f.Controls.Contains(viewer)) f.Close(); };
+                closer.Start();
+                Raise(register.Controls.OfType<TextBox>().Single(), "OnKeyPress", new KeyPressEventArgs('\r'));
+                closer.Dispose();
+                Assert.Equal(writeCount, writes.Count);
+                Assert.Equal(200u << 8, viewer.RegisterByAddress(2).GetValue());
+            }
+        }
+
+        [Fact]
+        public void ValueBoxWritesTheRegisterAndShowsWhatTheCallbackReturns()
+        {
+            DalvaTix viewer = NewViewer();
+            viewer.WriteRegisterCallback = (int index, ref uint data) => data &= 0xFF00;
+            using (new FormHost(viewer))
+            {
+                viewer.SelectRegister(1);
+                Get<NumericUpDown>(viewer, "udNewValue").Value = 0xABCD;
+                Assert.Equal(0xAB00u, viewer.RegisterByAddress(1).GetValue());
+                Assert.Equal(new uint[] { 0xAB, 0 }, viewer.RegisterByAddress(1).BitInfo.Take(2).Select(b => b.Value));
+            }
+        }
+
+        [Fact]
+        public void AddressesThatAreNotNodePositionsAreFoundShownReadAndWritten()
+        {
+            var unloaded = new DalvaTix();
+            using (new FormHost(unloaded))
+                Get<WelrevexButton>(unloaded, "btnSendRegister").PerformClick();   // nothing loaded: no write, no throw
+
+            string file = Path.GetTempFileName();
+            try
+            {
+                // Registers 0x10 to 0x14: none at 0, and none at its node position.
+                File.WriteAllText(file, File.ReadAllText(DataFile).Replace("<RegIndex>0x0", "<RegIndex>0x1"));
+                DalvaTix viewer = NewViewer(file);
+                viewer.ReadRegisterCallback = index => { reads.Add(index); return 0x12; };
+                using (new FormHost(viewer))
+                {
+                    Get<WelrevexButton>(viewer, "btnReadRegister").PerformClick();
+                    Assert.Equal(new[] { 0x10 }, reads);
+                    Get<WelrevexButton>(viewer, "btnSendRegister").PerformClick();
+
+                    var search = Get<ComboBox>(viewer, "cboSearch");
+                    search.Text = "pll";
+                    Raise(search, "OnKeyPress", new KeyPressEventArgs('\r'));
+                    Assert.Equal(4, search.Items.Count);
+                    search.SelectedIndex = 2;
+                    var register = Get<RegisterControl>(viewer, "register1");
+                    Assert.Same(viewer.RegisterByAddress(0x12), Get<Register>(register, "currentRegister"));
+
+                    viewer.SelectRegister(0);
+                    Get<ComboBox>(viewer, "cboHistory").SelectedIndex = 0;
+                    Assert.Same(viewer.RegisterByAddress(0x12), Get<Register>(register, "currentRegister"));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
