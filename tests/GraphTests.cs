@@ -216,6 +216,40 @@ namespace AlraVio.Tests
         }
 
         [Fact]
+        public void XMajorGridLinesStayOnWholeStepsOfATenthMinor()
+        {
+            // Minor 0.1 and major 1 over 0..10: a major line every 39.9 pixels.
+            var backend = new WelrevexGraphBackend { Axis = Axis(0, 10, 0, 10) };
+            backend.Axis.GridXMinor = 0.1;
+            backend.Axis.GridXMajor = 1;
+            using (Bitmap bmp = Draw(backend))
+                for (int k = 1; k < 10; k++)
+                {
+                    bool major = false;
+                    for (int x = (int)(39.9 * k) - 2; x <= (int)(39.9 * k) + 2; x++) major |= bmp.GetPixel(x, 160).R < 200;
+                    Assert.True(major, "major line at " + k);
+                }
+        }
+
+        [Fact]
+        public void CalculateNormalsKeepsANegativeMinimumAndPositiveMaximumInside()
+        {
+            // -3.9..3.9 at resolution 0.1 in 6 divisions: step 1, limits -4 and 4 less and plus 0.2.
+            var normals = new NormalizeAxisValues(-3.9, 3.9, 0.1, 6).CalculateNormals();
+            Assert.Equal(1, normals.axisStepNormalized, 9);
+            Assert.Equal(-4.2, normals.axisMinNormalized, 9);
+            Assert.Equal(4.2, normals.axisMaxNormalized, 9);
+        }
+
+        [Fact]
+        public void MouseDownAndUpBeforeAnAxisIsSetDoNothing()
+        {
+            var backend = new WelrevexGraphBackend();
+            backend.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+            backend.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+        }
+
+        [Fact]
         public void VScrollBarThumbRatioIsTheVisibleShare()
         {
             var backend = new WelrevexGraphBackend { VisibleYLabel = true, Axis = Axis(0, 10, 0, 20) };

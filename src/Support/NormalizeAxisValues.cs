@@ -72,15 +72,15 @@ namespace AlraVio.Support
 
         // Normalize axis.Min
         temp = axisMin / normalizedAxisValues.axisStepNormalized;
-        // Math.Truncate rounds toward zero, so a negative minimum moves up and a positive maximum
-        // moves down. The two-resolution margin widens the range again, e.g. min -3.7, step 1 and
-        // resolution 0.5 give -3 - 1 = -4.
-        normal = Math.Truncate(temp) * normalizedAxisValues.axisStepNormalized;
+        // The minimum is floored and the maximum ceiled to whole steps, so the range never cuts off
+        // data. The two-resolution margin widens it further, e.g. min -3.7, step 1 and resolution
+        // 0.5 give -4 - 1 = -5.
+        normal = Math.Floor(temp) * normalizedAxisValues.axisStepNormalized;
         normalizedAxisValues.axisMinNormalized = normal - 2 * trueResolution;  // Make this more nice (2 steps)
 
         // Normalize axis.Max
         temp = axisMax / normalizedAxisValues.axisStepNormalized;
-        normal = Math.Truncate(temp) * normalizedAxisValues.axisStepNormalized;
+        normal = Math.Ceiling(temp) * normalizedAxisValues.axisStepNormalized;
         // Make this more nice (2 steps)
         normalizedAxisValues.axisMaxNormalized = normal + 2 * trueResolution;
 

@@ -40,7 +40,7 @@ namespace AlraVio.Support
             {
                 for (int i = 0; i < series.Data.Count; i++)
                 {
-                    writer.WriteLine(String.Format("{0},{1},{2},{3}", series.Data[i].x.ToString(), series.Data[i].y.ToString(), series.Data[i].RenderedPointX.ToString(), series.Data[i].RenderedPointY.ToString()));
+                    writer.WriteLine(String.Format("{0},{1},{2},{3}", series.Data[i].x.ToString(System.Globalization.CultureInfo.InvariantCulture), series.Data[i].y.ToString(System.Globalization.CultureInfo.InvariantCulture), series.Data[i].RenderedPointX.ToString(), series.Data[i].RenderedPointY.ToString()));
                 }
             }
         }

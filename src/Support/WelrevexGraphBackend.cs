@@ -119,9 +119,9 @@ namespace AlraVio.Support
 
         internal void OnMouseUp(MouseEventArgs mevent)
         {
-            // SeriesList is set to a list in the constructor, so this condition holds unless it
-            // has been set back to null. Axis must be non-null here, unlike in OnMouseMove.
-            if (this.Series != null || this.SeriesList != null)
+            // SeriesList is set to a list in the constructor, so the first condition holds unless it
+            // has been set back to null. Without an Axis there are no scroll bars, as in OnMouseMove.
+            if ((this.Series != null || this.SeriesList != null) && Axis != null)
             {
                 Axis.narrowVScrollBar.OnMouseUp(mevent);
                 Axis.narrowHScrollBar.OnMouseUp(mevent);
@@ -130,7 +130,7 @@ namespace AlraVio.Support
 
         internal void OnMouseDown(MouseEventArgs mevent)
         {
-            if (this.Series != null || this.SeriesList != null)
+            if ((this.Series != null || this.SeriesList != null) && Axis != null)
             {
                 Axis.narrowVScrollBar.OnMouseDown(mevent);
                 Axis.narrowHScrollBar.OnMouseDown(mevent);
@@ -313,26 +313,25 @@ namespace AlraVio.Support
                             {
                                 using (Pen pen2 = new Pen(Color.FromArgb(200, 200, 200)))
                                 {
-                                    // The shadow is offset by -1,-1. ResetTransform also clears
-                                    // any transform that was set before Draw.
+                                    // The shadow is offset by -1,-1, then the offset is undone so
+                                    // any transform that was set before Draw stays.
                                     graphics.TranslateTransform(-1, -1);
                                     graphics.DrawLine(pen2, lst2[0].ToPointF(), lst2[1].ToPointF());
-                                    graphics.ResetTransform();
+                                    graphics.TranslateTransform(1, 1);
                                 }
 
                             }
                         }
                         else
                         {
-                            // Without clipping, the shadow is always drawn and the Shadow flag is
-                            // ignored.
                             graphics.DrawLine(pen, overlay.LineFromPoint, overlay.LineToPoint);
-                            using (Pen pen2 = new Pen(Color.FromArgb(200, 200, 200)))
-                            {
-                                graphics.TranslateTransform(-1, -1);
-                                graphics.DrawLine(pen2, overlay.LineFromPoint, overlay.LineToPoint);
-                                graphics.ResetTransform();
-                            }
+                            if (overlay.Shadow)
+                                using (Pen pen2 = new Pen(Color.FromArgb(200, 200, 200)))
+                                {
+                                    graphics.TranslateTransform(-1, -1);
+                                    graphics.DrawLine(pen2, overlay.LineFromPoint, overlay.LineToPoint);
+                                    graphics.TranslateTransform(1, 1);
+                                }
 
                         }
                     }
@@ -354,6 +353,8 @@ namespace AlraVio.Support
             double AxisYMin = axisInfo.axisY[series.AxisIndex].AxisYMin;
             double AxisYMax = axisInfo.axisY[series.AxisIndex].AxisYMax;
             double AxisYSpan = AxisYMax - AxisYMin;
+            if (AxisXSpan == 0) AxisXSpan = 1;
+            if (AxisYSpan == 0) AxisYSpan = 1;
 
             // in screen space.
             double kx = width / AxisXSpan;
@@ -545,15 +546,17 @@ namespace AlraVio.Support
                     // Rotating by 270 makes the text read bottom to top. After the rotation,
                     // translation tx runs along screen -y and ty along screen x, so tx = -(top +
                     // height/2) centres the label vertically.
+                    GraphicsState state = graphics.Save();
                     graphics.RotateTransform(270);
 
                     float tx = -(float)top - (float)height / 2f;
                     float ty = left - axisInfo.MajorTickLength - sizeStr.Height - extraSpaceX;
                     graphics.TranslateTransform(tx, ty);
                     graphics.DrawString(axisInfo.YAxis_Label, axisInfo.AxisFont, brush, layoutRect, sFormat);
-                    graphics.ResetTransform();
+                    graphics.Restore(state);
                 }
             }
+            sFormat.Dispose();
 
             // Calculate the minor grid lines for the X axis.
             List<queueElementMajorLine> majorGridLine = new List<queueElementMajorLine>(); // used to draw strong grid line afer we draw light Grids.
@@ -608,11 +611,11 @@ namespace AlraVio.Support
                     }
                 }
 
-                float gridXMin = (float)axisInfo.GridXMinor;
+                double gridXMin = axisInfo.GridXMinor;
                 double gridXMaj = axisInfo.GridXMajor;
 
-                // The step is a float copy of GridXMinor, so x drifts from exact multiples. The
-                // rounding below reduces this drift for the major-line test.
+                // Adding the step drifts x slightly from exact multiples. The rounding below
+                // removes this drift for the major-line test.
                 for (double x = loopStart; x <= loopEnd; x += gridXMin)
                 {
                     float ax, ay, bx, by;
