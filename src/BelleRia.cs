@@ -115,7 +115,7 @@ namespace AlraVio
 	    [Browsable(true)]
 	    [Description("Minimum value.")]
 	    [Category("Appearance")]
-	    [DefaultValue(0)]
+	    [DefaultValue(0f)]
 	    public float Minimum
 	    {
 		    get;
@@ -125,7 +125,7 @@ namespace AlraVio
 	    // Maximum
 	    [Browsable(true)]
 	    [Category("Appearance")]
-	    [DefaultValue(100)]
+	    [DefaultValue(100f)]
 	    public float Maximum
 	    {
 		    get;
@@ -168,7 +168,7 @@ namespace AlraVio
 	    // Value
 	    [Browsable(true)]
 	    [Category("Appearance")]
-	    [DefaultValue(50)]
+	    [DefaultValue(50f)]
 	    public float Value
 	    {
 		    // Returns the target and not the animated handPosition, so a caller reads back the
@@ -332,7 +332,7 @@ namespace AlraVio
 	    // MinorTickInc
 	    [Browsable(true)]
 	    [Category("Appearance")]
-	    [DefaultValue(false)]
+	    [DefaultValue(1f)]
 	    public float MinorTickInc
 	    {
 		    get
@@ -349,7 +349,7 @@ namespace AlraVio
 	    // MajorTickModulos
 	    [Browsable(true)]
 	    [Category("Appearance")]
-	    [DefaultValue(false)]
+	    [DefaultValue(20f)]
 	    public float MajorTickModulos
 	    {
 		    get
@@ -743,6 +743,7 @@ namespace AlraVio
 			    graphics.FillPath(sb2, path);
 			    graphics.FillEllipse(sb2, rect);
 		    }
+		    path.Dispose();
 
 		    // Center Circle
 		    Rectangle rect2 = new Rectangle(-3, -3, 6, 6);
@@ -773,7 +774,10 @@ namespace AlraVio
 
 		    // Define the box in which to draw the gradient etc.
 		    if (Focused)
+		    {
+			    path.Dispose();
 			    path = new GraphicsPath();
+		    }
 
 		    // Shrinks the rect by 2 pixels on each side so the rounded fill stays inside the
 		    // outline drawn below.
@@ -795,6 +799,7 @@ namespace AlraVio
 		    {
 			    graphics.FillPath(brush, path);
 		    }
+		    path.Dispose();
 		
 
 		    // Draw shadow
@@ -864,6 +869,7 @@ namespace AlraVio
 
 			    // Show text
 			    graphics.DrawString(UnitsText, UnitsTextFont, brush, rect, format);
+			    format.Dispose();
 		    }
 	    }
 
@@ -885,6 +891,7 @@ namespace AlraVio
 
 			    // Show text
 			    graphics.DrawString(sValue, ValueTextFont, brush, rect, format);
+			    format.Dispose();
 		    }
 	    }
 
@@ -1044,6 +1051,8 @@ namespace AlraVio
 			        }
                 }
 
+                slotPath.Dispose();
+
                 // Rotations accumulate across iterations, so slot i is drawn at i*sweepAngle
                 // beyond the first. OnPaint resets the transform after this method returns.
                 graphics.RotateTransform(sweepAngle);
@@ -1113,6 +1122,7 @@ namespace AlraVio
 
 				        //draw the text
 				        graphics.DrawString(s, Font, textBrush, rectText, format);
+				        format.Dispose();
 			        }
 
                     if (mDrawMajorTicks == true)
@@ -1158,13 +1168,14 @@ namespace AlraVio
 	    }
 
 
-	    private long GetTime() { return (long)DateTime.Now.TimeOfDay.TotalMilliseconds; }
+	    private long GetTime() { return (long)(System.Diagnostics.Stopwatch.GetTimestamp() * 1000.0 / System.Diagnostics.Stopwatch.Frequency); }
 
 
 	    /// <summary>
 	    /// Advances the needle one step as a damped spring: acceleration is NeedleSpeed times the
-	    /// remaining distance, applied only while the speed is under NeedleMaxSpeed. Called from
-	    /// the worker thread under the static mutex, then a repaint is posted to the UI thread.
+	    /// remaining distance, applied while the speed is under NeedleMaxSpeed or the needle moves
+	    /// away from the target. Called from the worker thread under the static mutex, then a
+	    /// repaint is posted to the UI thread.
 	    /// </summary>
 	    private void moveHand()
 	    {
@@ -1187,14 +1198,16 @@ namespace AlraVio
 		    if (lastHandMoveTime != -1)
 		    {
 			    long now = GetTime();
-			    // dt is in seconds. GetTime uses the time of day, so a step that crosses midnight
-			    // gives a negative dt for that one step.
+			    // dt is in seconds. GetTime reads a monotonic clock, so midnight or a clock
+			    // adjustment does not disturb it.
 			    float dt = ((float)(now - lastHandMoveTime)) / 1000;
-			    // Determine if v is already too great;
-			    float sign = Signum(handVelocity);
+			    // Direction to the target before this step; it, not the velocity, tells an
+			    // overshoot from a Value set the other way while the needle is moving.
+			    float sign = Signum(handTarget - handPosition);
 			    // At the speed limit the acceleration is zeroed, so the needle coasts at its
-			    // current velocity until the speed drops or the target is reached.
-			    if (Math.Abs(handVelocity) < NeedleMaxSpeed)
+			    // current velocity until the speed drops or the target is reached. Moving away
+			    // from the target it still brakes and turns back.
+			    if (Math.Abs(handVelocity) < NeedleMaxSpeed || handVelocity * sign < 0)
 			    {
 				    // Update acceleration
 				    handAcceleration = (float)NeedleSpeed * (handTarget - handPosition);
@@ -1209,8 +1222,8 @@ namespace AlraVio
 			    // Update velocity
 			    handVelocity += handAcceleration * dt;
 
-			    // If we've overshot the target, just stop.
-			    if ((handTarget - handPosition) * sign < .01f * sign)
+			    // If we've reached or overshot the target, just stop.
+			    if ((handTarget - handPosition) * sign < .01f)
 			    {
 				    handPosition = handTarget;
 				    handVelocity = 0;
