@@ -12,6 +12,8 @@ namespace AlraVio
    {
       private Image headerBackgroundImage;
 
+      private Stream headerStream;
+
       private Image applicationIconImage;
 
       public LinkLabelLinkClickedEventHandler LinkClicked;
@@ -85,10 +87,10 @@ namespace AlraVio
       {
          Assembly assy = Assembly.GetAssembly(this.GetType());
 
-         Stream headerStream = assy.GetManifestResourceStream("AlraVio.Resources.splash-screen-banner-no-txt.png");
+         headerStream = assy.GetManifestResourceStream("AlraVio.Resources.splash-screen-banner-no-txt.png");
          // Image.FromStream needs its stream to stay open for as long as the image is used, so
-         // headerStream is kept open. The resource name must match the embedded resource exactly;
-         // otherwise GetManifestResourceStream returns null.
+         // headerStream is kept open until Dispose. The resource name must match the embedded
+         // resource exactly; otherwise GetManifestResourceStream returns null.
          this.headerBackgroundImage = Image.FromStream(headerStream);
 
          UpdateValues();   // string texts
@@ -199,8 +201,8 @@ namespace AlraVio
 
       private void UpdateValues()
       {
-         // The small label shows only the version string.
-         this.applicationNameSmallLbl.Text = this.versionString;
+         // The small label shows the application name and the version string.
+         this.applicationNameSmallLbl.Text = this.applicationName + ", " + this.versionString;
          this.applicationNameLargeLbl.Text = this.applicationName;
          this.copyrightStringLbl.Text = this.copyrightString;
          this.sybeDexCopyrightLbl.Text = sybeDexCopyrightString;
@@ -242,6 +244,11 @@ namespace AlraVio
          if (disposing && (components != null))
          {
             components.Dispose();
+         }
+         if (disposing && (headerBackgroundImage != null))
+         {
+            headerBackgroundImage.Dispose();
+            headerStream.Dispose();
          }
          base.Dispose(disposing);
       }

@@ -18,7 +18,7 @@ namespace AlraVio.Tests
             {
                 string[] texts = splash.Controls.OfType<Label>().Select(l => l.Text).ToArray();
                 Assert.Contains("Demo App", texts);
-                Assert.Contains("Version 2.1", texts);
+                Assert.Contains("Demo App, Version 2.1", texts);
                 Assert.Contains("(c) 2026 Demo", texts);
                 using (var bmp = new Bitmap(splash.Width, splash.Height))
                     splash.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
