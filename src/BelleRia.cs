@@ -115,7 +115,7 @@ namespace AlraVio
 	    [Browsable(true)]
 	    [Description("Minimum value.")]
 	    [Category("Appearance")]
-	    [DefaultValue(0f)]
+	    [DefaultValue(10f)]
 	    public float Minimum
 	    {
 		    get;
