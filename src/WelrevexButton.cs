@@ -117,6 +117,7 @@ namespace AlraVio
             rotateTransform.Translate(x, y);
             translateTransform.Rotate(degrees);
             translateTransform.Multiply(rotateTransform);
+            rotateTransform.Dispose();
             return translateTransform;
         }
 
@@ -212,19 +213,19 @@ namespace AlraVio
             // TransformPoints changes the array in place, so each corner works on its own copy of
             // the six points.
             PointF[] translate1 = new List<PointF>(opoints1).ToArray();            
-            BuildMatrix(0f, be.Left, be.Top).TransformPoints(translate1);
+            using (Matrix corner = BuildMatrix(0f, be.Left, be.Top)) corner.TransformPoints(translate1);
 
 
             PointF[] translate2 = new List<PointF>(opoints1).ToArray();
-            BuildMatrix(90f, be.Right, be.Top).TransformPoints(translate2);
+            using (Matrix corner = BuildMatrix(90f, be.Right, be.Top)) corner.TransformPoints(translate2);
 
 
             PointF[] translate3 = new List<PointF>(opoints1).ToArray();
-            BuildMatrix(180f, be.Right, be.Bottom).TransformPoints(translate3);
+            using (Matrix corner = BuildMatrix(180f, be.Right, be.Bottom)) corner.TransformPoints(translate3);
 
 
             PointF[] translate4 = new List<PointF>(opoints1).ToArray();
-            BuildMatrix(270f, be.Left, be.Bottom).TransformPoints(translate4);
+            using (Matrix corner = BuildMatrix(270f, be.Left, be.Bottom)) corner.TransformPoints(translate4);
 
             List<PointF> allTranslations = new List<PointF>();
             allTranslations.AddRange(translate1);
@@ -298,8 +299,8 @@ namespace AlraVio
                 fontChosen = Color.Gray;                
             }
             using (SolidBrush fontEdge = new SolidBrush(fontChosen))
+            using (StringFormat sFormat = new StringFormat())
             {
-                StringFormat sFormat = new StringFormat();
                 sFormat.Alignment = StringAlignment.Center;
                 sFormat.LineAlignment = StringAlignment.Center;
                 
@@ -362,8 +363,9 @@ namespace AlraVio
                     }
 
                     // A caption whose ampersand lands on the last character of the stripped text
-                    // is also handled by the branch below, so both branches can add ranges.
-                    if (chrPos == tmp_txt.ToString().Length - 1)
+                    // is also handled by the branch below, so both branches can add ranges. A
+                    // single-character caption such as "&A" is left to the branch above.
+                    if (chrPos != 0 && chrPos == tmp_txt.ToString().Length - 1)
                     {
                         aPos = 1;
                         cRanges.Add(new CharacterRange(0, tmp_txt.ToString().Length - 2));
@@ -403,11 +405,16 @@ namespace AlraVio
                         float numXTH = line.Height / 12f;
                         g.DrawLine(undersliner, line.Left + startXPosition, line.Bottom + startYPosition - numXTH, line.Right + startXPosition, line.Bottom + startYPosition - numXTH);
                     }             
+                    sf.Dispose();
+                    foreach (Region region in regions) region.Dispose();
                 }
             }
             if (this.Focused)
             {
             }
+            edges.Dispose();
+            if (edge2 != null) edge2.Dispose();
+            outerIn.Dispose(); inDown.Dispose(); mover.Dispose();
 
         }
 

@@ -23,6 +23,7 @@ namespace AlraVio
             this.ItemIndex = itemIndex;
             this.ColumnIndex = columnIndex;
             this.Header = header;
+            this.ItemState = (WelrevexListViewItemStates)itemState;
         }
 
         public void DrawBackground()

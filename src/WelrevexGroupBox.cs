@@ -165,7 +165,7 @@ namespace AlraVio
 
             if (Parent != null)
             {
-                parentColor = Color.FromArgb(255, parentColor.R, parentColor.G, parentColor.B);
+                parentColor = Color.FromArgb(255, Parent.BackColor.R, Parent.BackColor.G, Parent.BackColor.B);
             }
 
             // Clears the whole client area first, so the corners left outside the rounded path
@@ -216,6 +216,7 @@ namespace AlraVio
             {
                 g.DrawPath(brP, path);
             }
+            path.Dispose();
 
             // The title band is a fixed 20 px tall and does not depend on topHeight. The text is
             // left-aligned and vertically centred in it.
@@ -226,8 +227,8 @@ namespace AlraVio
             if (textEnable)
             {
                 using (SolidBrush sb = new SolidBrush(currentTextColor))
+                using (StringFormat sf = new StringFormat())
                 {
-                    StringFormat sf = new StringFormat();
                     sf.Alignment = StringAlignment.Near;
                     sf.LineAlignment = StringAlignment.Center;
 

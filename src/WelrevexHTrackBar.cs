@@ -59,8 +59,14 @@ namespace AlraVio
         [System.ComponentModel.DefaultValue(0)]
         public int Minimum
         {
-            get;
-            set;
+            get { return _minimum; }
+            set
+            {
+                // Maximum and Value are carried along, so the knob always has a snap point.
+                _minimum = value;
+                if (_maximum < _minimum) _maximum = _minimum;
+                if (_value < _minimum) Value = _minimum;
+            }
         }
 
         [System.ComponentModel.Browsable(true)]
@@ -81,8 +87,13 @@ namespace AlraVio
         [System.ComponentModel.DefaultValue(10)]
         public int Maximum
         {
-            get;
-            set;
+            get { return _maximum; }
+            set
+            {
+                _maximum = value;
+                if (_minimum > _maximum) _minimum = _maximum;
+                if (_value > _maximum) Value = _maximum;
+            }
         }
 
 
@@ -98,7 +109,8 @@ namespace AlraVio
             set
             {
                 // Only a real change raises ValueChanged and repaints. The setter does not clamp;
-                // ValueInc, ValueDec and dragging keep the value within Minimum..Maximum.
+                // ValueInc, ValueDec, dragging and the Minimum and Maximum setters keep the value
+                // within Minimum..Maximum.
                 if (_value != value)
                 {
                     _value = value;
@@ -204,6 +216,8 @@ namespace AlraVio
         bool ticksVisible = true;
 
         int _value;
+        int _minimum;
+        int _maximum;
         #region Defines
 
         /// <summary>
@@ -422,7 +436,7 @@ namespace AlraVio
             Color parentColor = Color.White;
             if (this.Parent != null)
             {
-                parentColor = Color.FromArgb(255, parentColor.R, parentColor.G, parentColor.B);
+                parentColor = Color.FromArgb(255, this.Parent.BackColor.R, this.Parent.BackColor.G, this.Parent.BackColor.B);
             }
             graphics.Clear(parentColor);
             int maxHeight = MAX_HEIGHT;
@@ -495,10 +509,10 @@ namespace AlraVio
             // Maximum. Both the knob position and drag snapping read this list. Example: a ticks
             // width of 100 and range 0..10 give 10 pixels per unit, so value 3 sits at Left + 30.
             valueHotMousePoints.Clear();
-            if (this.Maximum - this.Minimum != 0)
+            if (this.Maximum - this.Minimum >= 0)
             {
                 Rectangle tickRect;
-                float percentage2 = ((float)ticksRect.Width) / ((float)(this.Maximum - this.Minimum));
+                float percentage2 = ((float)ticksRect.Width) / ((float)Math.Max(1, this.Maximum - this.Minimum));
                 for (int i = this.Minimum; i <= this.Maximum; i += Interval)
                 {
 
@@ -592,6 +606,7 @@ namespace AlraVio
             {
                 graphics.FillPath(backBrush, path);
             }
+            path.Dispose();
         }
 
         private void DrawTicks(Graphics graphics, List<Rectangle> tickRects, Color color)
@@ -661,6 +676,7 @@ namespace AlraVio
             {
                 graphics.DrawPath(borderPen, path);
             }
+            path.Dispose();
         }
         #endregion
         #region Extra

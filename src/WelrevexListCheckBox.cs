@@ -57,7 +57,7 @@ namespace AlraVio
             Color bgColor = Color.White;
             if (Parent != null)
             {
-                bgColor = Color.FromArgb(0xff, bgColor.R, bgColor.G, bgColor.B);
+                bgColor = Color.FromArgb(0xff, Parent.BackColor.R, Parent.BackColor.G, Parent.BackColor.B);
             }
             // The whole surface is filled with an opaque colour before drawing, so a tick from an
             // earlier checked paint does not linger once unchecked.
@@ -96,9 +96,8 @@ namespace AlraVio
             }
 
             using (SolidBrush textBrush = new SolidBrush(textColor))
+            using (StringFormat sf = new StringFormat())
             {
-                StringFormat sf = new StringFormat();
-
                 sf.Alignment = StringAlignment.Near;
                 sf.LineAlignment = StringAlignment.Near;
                 // After this shift the caption starts 15 px right of the bounds' left edge. For

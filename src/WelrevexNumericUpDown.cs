@@ -796,10 +796,10 @@ namespace AlraVio
 
 			System.Drawing.Color backgroundColor = System.Drawing.Color.White;
 
-			// Alpha 255 is applied to the white that was already set, so the clear colour stays
-			// opaque white whether or not there is a parent.
+			// With a parent, its colour is taken opaque, so the corners outside the rounded shapes
+			// match it; without one they stay white.
 			if (model.Parent !=null)
-			{backgroundColor = Color.FromArgb (255,backgroundColor.R ,backgroundColor.G,backgroundColor.B );}
+			{backgroundColor = Color.FromArgb (255,model.Parent.BackColor.R ,model.Parent.BackColor.G,model.Parent.BackColor.B );}
 			graphics.Clear(backgroundColor) ;
 
 			 int rWid=5;
@@ -860,10 +860,11 @@ namespace AlraVio
 				graphics.DrawPath (borderPen,plusPath);
 				graphics.DrawPath (borderPen,minusPath);
 			}
+			valuePath.Dispose (); plusPath.Dispose (); minusPath.Dispose ();
 			
 			using (SolidBrush textBrush = new SolidBrush(fc))
+			using (StringFormat textFormat = new StringFormat ())
 			{
-				StringFormat textFormat = new StringFormat ();
 				textFormat.Alignment = StringAlignment.Near;
 				textFormat.LineAlignment = StringAlignment.Center;
 			}

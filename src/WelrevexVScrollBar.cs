@@ -38,7 +38,7 @@ namespace AlraVio
             Color parentColor = Color.White;
             if (this.Parent != null)
             {
-                parentColor = Color.FromArgb(255, parentColor.R, parentColor.G, parentColor.B);
+                parentColor = Color.FromArgb(255, this.Parent.BackColor.R, this.Parent.BackColor.G, this.Parent.BackColor.B);
             }
             graphics.Clear(parentColor);
             RectangleF clientRect = this.ClientRectangle;
@@ -138,6 +138,7 @@ namespace AlraVio
             {
                 graphics.DrawPath(borderPen, path);
             }
+            path.Dispose();
         }
     }
 }

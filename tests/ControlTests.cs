@@ -247,10 +247,11 @@ namespace AlraVio.Tests
         public void TrackBar_TickStylesDrawTicksOnTheirSides()
         {
             var t = Track();
-            using (new FormHost(t))
+            using (var host = new FormHost(t))
             {
                 // The tick at value 5, away from the knob: above the track in rows 0..3, below it in
-                // rows 17..28 ("AB" = both).
+                // rows 17..28 ("AB" = both), on a white parent.
+                host.Form.BackColor = Color.White;
                 Func<string> ticks = () =>
                 {
                     Bitmap b = Render(t);
@@ -316,14 +317,16 @@ namespace AlraVio.Tests
             }
         }
 
-        [Fact]
-        public void Button_AmpersandCaptionIsDrawnWithoutTheAmpersand()
+        [Theory]
+        [InlineData("Save", "&Save")]
+        [InlineData("A", "&A")]
+        public void Button_AmpersandCaptionIsDrawnWithoutTheAmpersand(string text, string withAmpersand)
         {
-            var b = NewButton("Save");
+            var b = NewButton(text);
             using (new FormHost(b))
             {
                 Bitmap plain = Render(b);
-                b.Text = "&Save";
+                b.Text = withAmpersand;
                 Bitmap marked = Render(b);
                 // The same text in the same place; only the underline differs, in one or two rows.
                 int top = int.MaxValue, bottom = -1;
@@ -331,6 +334,32 @@ namespace AlraVio.Tests
                     for (int y = 0; y < plain.Height; y++)
                         if (plain.GetPixel(x, y) != marked.GetPixel(x, y)) { top = Math.Min(top, y); bottom = Math.Max(bottom, y); }
                 Assert.InRange(bottom - top, 0, 1);
+            }
+        }
+
+        [Fact]
+        public void TrackBar_NarrowingTheRangeCarriesTheValueAlongAndStillPaints()
+        {
+            var t = Track();
+            using (new FormHost(t))
+            {
+                t.Value = 8;
+                t.Maximum = 5; Render(t); Assert.Equal(5, t.Value);
+                t.Minimum = 5; Render(t); Assert.Equal(5, t.Value);
+                t.Minimum = 0; t.Maximum = 10; t.Value = 2;
+                t.Minimum = 4; Render(t); Assert.Equal(4, t.Value);
+            }
+        }
+
+        [Fact]
+        public void GroupBoxTrackBarAndVScrollBarClearToTheirParentsColour()
+        {
+            Control[] controls = { new WelrevexGroupBox { Size = new Size(200, 120) }, Track(), new WelrevexVScrollBar { Size = new Size(20, 200) } };
+            using (var host = new FormHost(controls))
+            {
+                host.Form.BackColor = Color.FromArgb(200, 100, 50);
+                foreach (Control c in controls)
+                    Assert.Equal(host.Form.BackColor.ToArgb(), Render(c).GetPixel(c.Width - 1, 0).ToArgb());
             }
         }
 

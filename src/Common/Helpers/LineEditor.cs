@@ -235,6 +235,8 @@ namespace AlraVio.Common.Helpers
                 charAttr.value = str;
                 characterAttributesList.Add(charAttr);
             }
+            strFormat.Dispose();
+            foreach (Region region in markedRegions) region.Dispose();
         }
 
         internal void OnPaint(Graphics graphics, Font font, Control model)
@@ -254,8 +256,8 @@ namespace AlraVio.Common.Helpers
             Color goColor = CommonColor.SetContrast(opacity, parent.ForeColor);
 
             using (SolidBrush blackBrush = new SolidBrush(goColor))
+            using (StringFormat strFormat = new StringFormat())
             {
-                StringFormat strFormat = new StringFormat();
                 strFormat.Alignment = StringAlignment.Near;
                 strFormat.LineAlignment = StringAlignment.Near;
 

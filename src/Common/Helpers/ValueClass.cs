@@ -96,14 +96,16 @@ namespace AlraVio.Common.Helpers
             {
                 this.floatVal = this.floatMinimum;
             }
-            // Snaps the value to the nearest multiple of floatInc after clamping, so the result
-            // can land outside the bounds. Example: with an increment of 0.5 and a maximum of 4.8,
-            // 4.8 snaps to 5.0. A floatInc of 0 produces NaN.
+            // Snaps the value to the nearest multiple of floatInc after clamping; a multiple past a
+            // bound steps one increment back inside it. Example: with an increment of 0.5 and a
+            // maximum of 4.8, 4.8 snaps to 5.0 and then to 4.5. A floatInc of 0 produces NaN.
             if (EnforceMultiple)
             {
                 double mult = this.floatVal / this.floatInc;
                 int intMultiple = (int)(Math.Round(mult));
                 this.floatVal = (float)intMultiple * this.floatInc;
+                if (this.floatVal > this.floatMaximum) this.floatVal -= this.floatInc;
+                if (this.floatVal < this.floatMinimum) this.floatVal += this.floatInc;
             }
 
         }
