@@ -18,14 +18,14 @@ namespace AlraVio
         }
 
         /// <summary>
-        /// Clears the control to the opaque white background.
+        /// Clears the control to its parent's colour, made opaque, or to white without a parent.
         /// </summary>
         public static void ClearBackground(Graphics g, Control control)
         {
             Color parentColor = Color.White;
             if (control.Parent != null)
             {
-                parentColor = Color.FromArgb(255, parentColor.R, parentColor.G, parentColor.B);
+                parentColor = Color.FromArgb(255, control.Parent.BackColor.R, control.Parent.BackColor.G, control.Parent.BackColor.B);
             }
             g.Clear(parentColor);
         }

@@ -352,9 +352,10 @@ namespace AlraVio.Tests
         }
 
         [Fact]
-        public void GroupBoxTrackBarAndVScrollBarClearToTheirParentsColour()
+        public void ControlsClearToTheirParentsColour()
         {
-            Control[] controls = { new WelrevexGroupBox { Size = new Size(200, 120) }, Track(), new WelrevexVScrollBar { Size = new Size(20, 200) } };
+            Control[] controls = { new WelrevexGroupBox { Size = new Size(200, 120) }, Track(), new WelrevexVScrollBar { Size = new Size(20, 200) },
+                new WelrevexButton { Size = new Size(100, 30) }, new WelrevexHScrollBar { Size = new Size(200, 20) } };
             using (var host = new FormHost(controls))
             {
                 host.Form.BackColor = Color.FromArgb(200, 100, 50);

@@ -58,17 +58,14 @@ namespace AlraVio.Tests
         }
 
         [Fact]
-        public void DisabledNumericUpDownPaintsPalerAndButtonClearsToWhite()
+        public void DisabledNumericUpDownPaintsPaler()
         {
             var upDown = new WelrevexNumericUpDown { Width = 120, Height = 24, Value = 88 };
-            var button = new WelrevexButton { Text = "&Apply", Width = 100, Height = 30, Top = 40 };
-            using (new FormHost(upDown, button))
+            using (new FormHost(upDown))
             {
                 float darkestEnabled = Darkest(upDown);
                 upDown.Enabled = false;
                 Assert.True(Darkest(upDown) > darkestEnabled + 0.2f);
-                using (Bitmap bmp = Paint(button))
-                    Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(0, 0).ToArgb());
             }
         }
 

@@ -91,7 +91,7 @@ namespace AlraVio.Demo
             var vBar = new WelrevexVScrollBar { Location = new Point(20, 110), Size = new Size(20, 200), Minimum = 0, Maximum = 100, SmallChange = 5 };
             Watch(page, vBar, 50, 200, () => vBar.Value, h => vBar.ValueChanged += h);
 
-            var group = new WelrevexGroupBox { Location = new Point(420, 20), Size = new Size(300, 140), Text = "Actions", TitleEnable = true };
+            var group = new WelrevexGroupBox { Location = new Point(420, 20), Size = new Size(300, 140), Text = "Actions", TitleEnable = true, BackColor = Color.White };
             var clicks = new Label { Location = new Point(20, 100), AutoSize = true, Text = "No click yet", BackColor = Color.Transparent };
             var start = new WelrevexButton { Location = new Point(20, 40), Size = new Size(110, 34), Text = "&Start", MainFeature = true };
             var stop = new WelrevexButton { Location = new Point(150, 40), Size = new Size(110, 34), Text = "Sto&p" };
