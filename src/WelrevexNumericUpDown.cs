@@ -443,7 +443,7 @@ namespace AlraVio
 				if (msg.WParam.ToInt32 ()==13){ 	return lineEditor .ExtendedKeyPressed(eExtendedKey.eKey_Return);}
 				// Both the main-keyboard minus key (189) and the numpad subtract key (109) are
 				// passed on as the '-' character.
-				if (msg.WParam.ToInt32 ()== 189 || msg.WParam.ToInt32 ()== 109 ) { return  lineEditor .ExtendedKeyPressed(eExtendedKey.eKey_Character,(int)'-');}
+				if (msg.WParam.ToInt32 ()== 189 || msg.WParam.ToInt32 ()== 109 ) { return  lineEditor .ExtendedKeyPressed(eExtendedKey.eKey_Character,'-');}
 				// Numpad digits arrive as virtual keys 96..105 and are mapped to character codes
 				// 48..57; for example numpad 7 (103) becomes 103-96+48 = 55, the code of '7'.
 				if (msg.WParam.ToInt32 ()>= 96 && msg.WParam.ToInt32 ()<=105){ 	return lineEditor .ExtendedKeyPressed(eExtendedKey.eKey_Character,msg.WParam.ToInt32 ()-96+48);}
@@ -591,7 +591,7 @@ namespace AlraVio
 		{
 		 	// The height is kept at 20 pixels or more, because the button halves and rounded
 		 	// corners below are laid out for that space.
-		 	if (Size.Height <20 )Size = new Size (Size.Width ,20);
+		 	if (Size.Height <MIN_HEIGHT )Size = new Size (Size.Width ,MIN_HEIGHT);
 		 	base.OnSizeChanged (e);
 		}
 	
