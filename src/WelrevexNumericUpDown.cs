@@ -170,12 +170,12 @@ namespace AlraVio
 		}
 
 		private void StartTimer(eTimerSpeed speed)
-		{	int aTicks=0;
+		{	int interval=0;
 			switch (speed)
-			{	case eTimerSpeed.eSlow:	aTicks = timerSlow ;break;
-				case eTimerSpeed.eFast:	aTicks = timerFast ;break;
+			{	case eTimerSpeed.eSlow:	interval = timerSlow ;break;
+				case eTimerSpeed.eFast:	interval = timerFast ;break;
 			}
-			timer.Interval = aTicks;
+			timer.Interval = interval;
 			timer.Start(); 
 			
 		}
@@ -191,17 +191,17 @@ namespace AlraVio
 		}
 
 		
-		bool parentEvent = false ;
+		bool parentResizeAttached = false ;
 		/// <summary>
 		/// InitLayout can run more than once, so the flag keeps the parent's Resize handler from
 		/// being attached twice; Parent must not be null at this point.
 		/// </summary>
 		protected override void InitLayout()
 		{
-			if (!parentEvent)
+			if (!parentResizeAttached)
 			{
 				Parent.Resize += new EventHandler(Parent_Resize);
-				parentEvent = true;
+				parentResizeAttached = true;
 			}
 			base.InitLayout();
 		}
