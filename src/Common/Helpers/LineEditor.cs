@@ -253,15 +253,15 @@ namespace AlraVio.Common.Helpers
             if (!model.Enabled)
                 opacity = 0.55f;
 
-            Color goColor = CommonColor.SetContrast(opacity, parent.ForeColor);
+            Color textColor = CommonColor.SetContrast(opacity, parent.ForeColor);
 
-            using (SolidBrush blackBrush = new SolidBrush(goColor))
+            using (SolidBrush textBrush = new SolidBrush(textColor))
             using (StringFormat strFormat = new StringFormat())
             {
                 strFormat.Alignment = StringAlignment.Near;
                 strFormat.LineAlignment = StringAlignment.Near;
 
-                graphics.DrawString(stringValue, font, blackBrush, textRectangle);
+                graphics.DrawString(stringValue, font, textBrush, textRectangle);
             }
 
             if (this.keyboardEditMode)
