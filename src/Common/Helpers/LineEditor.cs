@@ -151,7 +151,7 @@ namespace AlraVio.Common.Helpers
                 sizef = graphics.MeasureString(@"8", font);
                 float xHalf = sizef.Width / 2;
                 float yHalf = sizef.Height / 2;
-                rect = new Rectangle((int)xCenter, (int)(yCenter - yHalf), (int)2, (int)sizef.Height);
+                rect = new Rectangle((int)xCenter, (int)(yCenter - yHalf), 2, (int)sizef.Height);
                 rect.Inflate(2, 0);
 
 
@@ -401,7 +401,7 @@ namespace AlraVio.Common.Helpers
                     break;
                 case eValueType.Hex:
                     // Hex digits are stored upper-case.
-                    character = (char)char.ToUpper((char)character);
+                    character = char.ToUpper(character);
                     if (character >= '0' && character <= '9')
                     {
                         validCharacter |= true;
@@ -432,7 +432,7 @@ namespace AlraVio.Common.Helpers
                     }
                     else
                     {
-                        character = (char)char.ToUpper((char)character);
+                        character = char.ToUpper(character);
                         if (character >= '0' && character <= '9')
                         {
                             validCharacter = true;
