@@ -125,7 +125,6 @@ namespace AlraVio.Common.Helpers
         {
             
             string str = string.Empty;
-            int tmp = 0;
             switch (valueType)
             {
                 case eValueType.Float:
@@ -154,8 +153,7 @@ namespace AlraVio.Common.Helpers
                     }
                     break;
                 case eValueType.Hex:
-                    tmp = (int)intVal;
-                    str = tmp.ToString("X");
+                    str = intVal.ToString("X");
                     break;
                 case eValueType.Binary:
                     // Binary is always shown as 8 digits, so only the low byte of intVal appears.
