@@ -167,10 +167,10 @@ namespace AlraVio.Common.Helpers
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             // The mask selects the top bit of the span: 1 << 7 = 0x80 for 8 digits.
-            uint mod = (uint)(1 << span - 1);
+            uint mask = (uint)(1 << span - 1);
             for (int i = 0; i < span; i++)
             {
-                if (((val) & mod) == mod)
+                if (((val) & mask) == mask)
                 {
                     sb.Append('1');
                 }
