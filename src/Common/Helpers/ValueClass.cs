@@ -241,7 +241,7 @@ namespace AlraVio.Common.Helpers
                         placeIndex++;
                         break;
                     case '1':
-                        value = (uint)(value | (uint)(1 << placeIndex));
+                        value = value | (uint)(1 << placeIndex);
                         placeIndex++;
                         break;
                     default:
