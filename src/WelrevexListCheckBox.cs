@@ -76,7 +76,7 @@ namespace AlraVio
         {
             Color bkColor = Color.Black;
             Color disabledColor = Color.Gray;
-            Color mouseOverColor = Color.FromArgb(0, 176, 176);
+            Color tickColor = Color.FromArgb(0, 176, 176);
             Color textColor = Color.Black;
 
             // Only the caption colour changes when disabled; the box outline and tick are drawn
@@ -108,7 +108,7 @@ namespace AlraVio
 
             if (isChecked)
             {
-                using (Pen p = new Pen(mouseOverColor, 2))
+                using (Pen p = new Pen(tickColor, 2))
                 {
                     // The tick's points are fixed offsets from the box corner, so it stays aligned
                     // with the box only while the box stays 11x11.
