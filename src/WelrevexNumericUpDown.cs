@@ -109,7 +109,7 @@ namespace AlraVio
 
 		protected override System.Windows.Forms.AccessibleObject CreateAccessibilityInstance()
 		{
-			return new GarveRaAccessibleObject (this);
+			return new WelrevexNumericUpDownAccessibleObject (this);
 		}
 
 
@@ -170,12 +170,12 @@ namespace AlraVio
 		}
 
 		private void StartTimer(eTimerSpeed speed)
-		{	int aTicks=0;
+		{	int interval=0;
 			switch (speed)
-			{	case eTimerSpeed.eSlow:	aTicks = timerSlow ;break;
-				case eTimerSpeed.eFast:	aTicks = timerFast ;break;
+			{	case eTimerSpeed.eSlow:	interval = timerSlow ;break;
+				case eTimerSpeed.eFast:	interval = timerFast ;break;
 			}
-			timer.Interval = aTicks;
+			timer.Interval = interval;
 			timer.Start(); 
 			
 		}
@@ -191,17 +191,17 @@ namespace AlraVio
 		}
 
 		
-		bool parentEvent = false ;
+		bool parentResizeAttached = false ;
 		/// <summary>
 		/// InitLayout can run more than once, so the flag keeps the parent's Resize handler from
 		/// being attached twice; Parent must not be null at this point.
 		/// </summary>
 		protected override void InitLayout()
 		{
-			if (!parentEvent)
+			if (!parentResizeAttached)
 			{
 				Parent.Resize += new EventHandler(Parent_Resize);
-				parentEvent = true;
+				parentResizeAttached = true;
 			}
 			base.InitLayout();
 		}
@@ -443,7 +443,7 @@ namespace AlraVio
 				if (msg.WParam.ToInt32 ()==13){ 	return lineEditor .ExtendedKeyPressed(eExtendedKey.eKey_Return);}
 				// Both the main-keyboard minus key (189) and the numpad subtract key (109) are
 				// passed on as the '-' character.
-				if (msg.WParam.ToInt32 ()== 189 || msg.WParam.ToInt32 ()== 109 ) { return  lineEditor .ExtendedKeyPressed(eExtendedKey.eKey_Character,(int)'-');}
+				if (msg.WParam.ToInt32 ()== 189 || msg.WParam.ToInt32 ()== 109 ) { return  lineEditor .ExtendedKeyPressed(eExtendedKey.eKey_Character,'-');}
 				// Numpad digits arrive as virtual keys 96..105 and are mapped to character codes
 				// 48..57; for example numpad 7 (103) becomes 103-96+48 = 55, the code of '7'.
 				if (msg.WParam.ToInt32 ()>= 96 && msg.WParam.ToInt32 ()<=105){ 	return lineEditor .ExtendedKeyPressed(eExtendedKey.eKey_Character,msg.WParam.ToInt32 ()-96+48);}
@@ -591,7 +591,7 @@ namespace AlraVio
 		{
 		 	// The height is kept at 20 pixels or more, because the button halves and rounded
 		 	// corners below are laid out for that space.
-		 	if (Size.Height <20 )Size = new Size (Size.Width ,20);
+		 	if (Size.Height <MIN_HEIGHT )Size = new Size (Size.Width ,MIN_HEIGHT);
 		 	base.OnSizeChanged (e);
 		}
 	
@@ -620,11 +620,11 @@ namespace AlraVio
 		///<summary>
 		///Accessibility for the control
 		///</summary>
-		private class GarveRaAccessibleObject : Control.ControlAccessibleObject 
+		private class WelrevexNumericUpDownAccessibleObject : Control.ControlAccessibleObject 
 		{
 			private WelrevexNumericUpDown ctrl;
 
-			public GarveRaAccessibleObject(Control ownerControl) : base (ownerControl)
+			public WelrevexNumericUpDownAccessibleObject(Control ownerControl) : base (ownerControl)
 			{
 				ctrl = ownerControl as WelrevexNumericUpDown; 
 			}
@@ -679,7 +679,7 @@ namespace AlraVio
 
 			public override string Description  {	get { return "WelrevexNumericUpDown(Spinner)";	} }
 
-		}//private class GarveRaAccessibleObject :Control.ControlAccessibleObject 
+		}//private class WelrevexNumericUpDownAccessibleObject :Control.ControlAccessibleObject 
 
 		///<summary>
 		///Accessibility for the control

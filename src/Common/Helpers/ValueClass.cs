@@ -125,7 +125,6 @@ namespace AlraVio.Common.Helpers
         {
             
             string str = string.Empty;
-            int tmp = 0;
             switch (valueType)
             {
                 case eValueType.Float:
@@ -154,8 +153,7 @@ namespace AlraVio.Common.Helpers
                     }
                     break;
                 case eValueType.Hex:
-                    tmp = (int)intVal;
-                    str = tmp.ToString("X");
+                    str = intVal.ToString("X");
                     break;
                 case eValueType.Binary:
                     // Binary is always shown as 8 digits, so only the low byte of intVal appears.
@@ -169,10 +167,10 @@ namespace AlraVio.Common.Helpers
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             // The mask selects the top bit of the span: 1 << 7 = 0x80 for 8 digits.
-            uint mod = (uint)(1 << span - 1);
+            uint mask = (uint)(1 << span - 1);
             for (int i = 0; i < span; i++)
             {
-                if (((val) & mod) == mod)
+                if (((val) & mask) == mask)
                 {
                     sb.Append('1');
                 }
@@ -243,7 +241,7 @@ namespace AlraVio.Common.Helpers
                         placeIndex++;
                         break;
                     case '1':
-                        value = (uint)(value | (uint)(1 << placeIndex));
+                        value = value | (uint)(1 << placeIndex);
                         placeIndex++;
                         break;
                     default:
