@@ -109,7 +109,7 @@ namespace AlraVio
 
 		protected override System.Windows.Forms.AccessibleObject CreateAccessibilityInstance()
 		{
-			return new WelrevexNumericUpDownAccessibleObject (this);
+			return new GarveRaAccessibleObject (this);
 		}
 
 
@@ -620,11 +620,11 @@ namespace AlraVio
 		///<summary>
 		///Accessibility for the control
 		///</summary>
-		private class WelrevexNumericUpDownAccessibleObject : Control.ControlAccessibleObject 
+		private class GarveRaAccessibleObject : Control.ControlAccessibleObject 
 		{
 			private WelrevexNumericUpDown ctrl;
 
-			public WelrevexNumericUpDownAccessibleObject(Control ownerControl) : base (ownerControl)
+			public GarveRaAccessibleObject(Control ownerControl) : base (ownerControl)
 			{
 				ctrl = ownerControl as WelrevexNumericUpDown; 
 			}
@@ -679,7 +679,7 @@ namespace AlraVio
 
 			public override string Description  {	get { return "WelrevexNumericUpDown(Spinner)";	} }
 
-		}//private class WelrevexNumericUpDownAccessibleObject :Control.ControlAccessibleObject 
+		}//private class GarveRaAccessibleObject :Control.ControlAccessibleObject 
 
 		///<summary>
 		///Accessibility for the control
