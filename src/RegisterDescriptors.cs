@@ -128,22 +128,21 @@ namespace AlraVio
         public static int Convert(String str)
         {
             // Returned unchanged when parsing fails.
-            int i = 0;
-            bool flag = false;
+            int index = 0;
             if (str.Contains("0x"))
             {
                 // The two characters after the prefix are skipped only when "0x" sits at the
                 // start; a prefix elsewhere yields a failed parse.
-                flag = int.TryParse(str.Substring(2), System.Globalization.NumberStyles.HexNumber, null, out i);
+                int.TryParse(str.Substring(2), System.Globalization.NumberStyles.HexNumber, null, out index);
             }
             else
             {
                 // Plain text is parsed as decimal, so "10" gives 10 while "0x10" gives 16.
-                flag = int.TryParse(str, out i);
+                int.TryParse(str, out index);
             }
-            // A failed parse leaves i at 0, so unreadable text maps to index 0 rather than raising
+            // A failed parse leaves index at 0, so unreadable text maps to 0 rather than raising
             // an error.
-            return (i);
+            return (index);
         }
     }
 
