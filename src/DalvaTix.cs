@@ -250,7 +250,7 @@ namespace AlraVio
 
                 register1.DisplayRegister(myReg);
                
-                lastRegIndex = (int)ConvertRegIndex.Convert(myReg.RegIndex);
+                lastRegIndex = ConvertRegIndex.Convert(myReg.RegIndex);
 
                 // Setting udNewValue below raises ValueChanged. This flag makes
                 // udNewValue_ValueChanged ignore it, so displaying a register does not write it
@@ -258,7 +258,7 @@ namespace AlraVio
                 NoudNewValueEvents = true;
                 // Maximum is set before Value because NumericUpDown throws when Value exceeds
                 // Maximum. For example, BitLength 16 gives a maximum of 65535.
-                udNewValue.Maximum = ((long)(1L << myReg.BitLength)) - 1;
+                udNewValue.Maximum = (1L << myReg.BitLength) - 1;
 
                 udNewValue.Value = (decimal)myReg.GetValue();
 
