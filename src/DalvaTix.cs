@@ -570,9 +570,9 @@ namespace AlraVio
                 // case-insensitive substring search over field names.
                 if (cboSearch.Text == "*")
                 {
-                    foreach (uint i in regMap.Keys)
+                    foreach (uint address in regMap.Keys)
                     {
-                        Register myReg = RegisterByAddress(i);
+                        Register myReg = RegisterByAddress(address);
                         if (myReg != null)
                         {
                             foreach (BitDescription bd in myReg.BitDescriptions)
@@ -584,7 +584,7 @@ namespace AlraVio
                                     item.Text = bd.Name;
                                     // Value holds the register index that the selection handlers
                                     // use to pick a tree node.
-                                    item.Value = (int)i;
+                                    item.Value = (int)address;
 
                                     cboSearch.Items.Add(item);
 
@@ -599,9 +599,9 @@ namespace AlraVio
                 else
                 {
 
-                    foreach (uint i in regMap.Keys)
+                    foreach (uint address in regMap.Keys)
                     {
-                        Register myReg = RegisterByAddress(i);
+                        Register myReg = RegisterByAddress(address);
                         if (myReg != null)
                         {
                             foreach (BitDescription bd in myReg.BitDescriptions)
@@ -610,7 +610,7 @@ namespace AlraVio
                                 {
                                     ComboboxItem item = new ComboboxItem();
                                     item.Text = bd.Name;
-                                    item.Value = (int)i;
+                                    item.Value = (int)address;
 
                                     cboSearch.Items.Add(item);
 
@@ -625,8 +625,7 @@ namespace AlraVio
                 // the match count.
                 if (matchCount == 1)
                 {
-                    var item = new ComboboxItem();
-                    item = (ComboboxItem)cboSearch.Items[0];
+                    var item = (ComboboxItem)cboSearch.Items[0];
                     cboSearch.Text = item.Text;
                     // comboBoxContains matches substrings. A name already contained in a longer
                     // history entry counts as present and is not added again.
@@ -660,15 +659,15 @@ namespace AlraVio
             
             if (cboSearch.SelectedItem != null)
             {
-                int i = (cboSearch.SelectedItem as ComboboxItem).Value;
+                int address = (cboSearch.SelectedItem as ComboboxItem).Value;
 
-                treeView1.SelectedNode = treeView1.Nodes[regs.RegisterDescriptions.IndexOf(RegisterByAddress((uint)i))];
+                treeView1.SelectedNode = treeView1.Nodes[regs.RegisterDescriptions.IndexOf(RegisterByAddress((uint)address))];
 
                 if (!comboBoxContains(cboHistory, cboSearch.SelectedItem.ToString()))
                 {
                     var item = new ComboboxItem();
                     item.Text = cboSearch.SelectedItem.ToString();
-                    item.Value = i;
+                    item.Value = address;
                     cboHistory.Items.Add(item);
                 }
 
@@ -691,9 +690,9 @@ namespace AlraVio
         {
             if (cboHistory.SelectedItem != null)
             {
-                int i = (cboHistory.SelectedItem as ComboboxItem).Value;
+                int address = (cboHistory.SelectedItem as ComboboxItem).Value;
 
-                treeView1.SelectedNode = treeView1.Nodes[regs.RegisterDescriptions.IndexOf(RegisterByAddress((uint)i))];
+                treeView1.SelectedNode = treeView1.Nodes[regs.RegisterDescriptions.IndexOf(RegisterByAddress((uint)address))];
 
             }
         }
