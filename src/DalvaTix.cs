@@ -647,7 +647,6 @@ namespace AlraVio
             if(Index < treeView1.Nodes.Count && Index >= 0)
             {
                 lastSelected = treeView1.Nodes[Index];
-                Register myReg = (Register)treeView1.Nodes[Index].Tag;
 
                 // Setting SelectedNode raises AfterSelect, which displays the register.
                 treeView1.SelectedNode = treeView1.Nodes[Index];
