@@ -759,8 +759,8 @@ namespace AlraVio
                 // is the hex label built in PopulateTreeControl. For example, "TreeNode: 1A CTRL"
                 // gives "1A".
                 string hibound = treeView1.Nodes[treeView1.Nodes.Count - 1].ToString().Split(' ')[1];
-                string s;
-                string[] test;
+                string label;
+                string[] tokens;
 
                 int iLoBound = 0;
                 int iHibound = 0;
@@ -790,15 +790,15 @@ namespace AlraVio
                             for (int i = 0; i < treeView1.Nodes.Count; i++)
                             {
 
-                                test = treeView1.Nodes[i].ToString().Split(' ');
-                                if (test.GetUpperBound(0) > 0)
+                                tokens = treeView1.Nodes[i].ToString().Split(' ');
+                                if (tokens.GetUpperBound(0) > 0)
                                 {
-                                    s = test[1];
+                                    label = tokens[1];
 
                                     // Labels are compared as text, ignoring case. "1a" finds "1A",
                                     // but "A" does not find "0A", because labels are padded to two
                                     // digits.
-                                    if (s.ToUpper() == response.ToUpper())
+                                    if (label.ToUpper() == response.ToUpper())
                                     {
                                         SelectRegister(i);
                                     }
