@@ -925,7 +925,6 @@ namespace AlraVio
                         }
                         else
                         {
-                            Rectangle rect3 = rect;
                             bitInfoEditing = bitInfo;
                             bitInfoEditing.Editing = true;
 
@@ -935,14 +934,14 @@ namespace AlraVio
                             // The box is placed over the value rectangle in client coordinates,
                             // and its text is selected in full so typing replaces it.
                             textBox = new TextBox();
-                            textBox.Location = rect3.Location;
+                            textBox.Location = rect.Location;
 
                             textBox.Multiline = false;
                             textBox.Name = "textBox";
-                            textBox.Size = rect3.Size;
+                            textBox.Size = rect.Size;
                             textBox.TextAlign = HorizontalAlignment.Center;
 
-                            textBox.Size = rect3.Size;
+                            textBox.Size = rect.Size;
 
 
                             textBox.TabIndex = 1;
