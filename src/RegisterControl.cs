@@ -545,8 +545,8 @@ namespace AlraVio
                         brush = valueSelectedBackground;
                         // A 25 × 12 format tab sits above the value box. The repaint rectangles
                         // elsewhere extend 20 px up to cover it.
-                        Rectangle rect2 = new Rectangle(rectValue.X, rectValue.Y - 12, 25, 12);
-                        gfxRegister.FillRectangle(valueFormatHintBrush, rect2);
+                        Rectangle formatTabRect = new Rectangle(rectValue.X, rectValue.Y - 12, 25, 12);
+                        gfxRegister.FillRectangle(valueFormatHintBrush, formatTabRect);
 
                         str = "Hex";
                         if (info[x_Index].bitFormat == eBitFormat.eBinary) str = "Bin";
@@ -554,7 +554,7 @@ namespace AlraVio
 
                         stringFormat.LineAlignment = StringAlignment.Near;
                         stringFormat.Alignment = StringAlignment.Near;
-                        gfxRegister.DrawString(str, bitFormatHintFont, brushText, rect2, stringFormat);
+                        gfxRegister.DrawString(str, bitFormatHintFont, brushText, formatTabRect, stringFormat);
                         stringFormat.LineAlignment = StringAlignment.Center;
                         stringFormat.Alignment = StringAlignment.Center;
                         using (Pen activePen = new Pen(SystemColors.ActiveBorder))
@@ -821,8 +821,8 @@ namespace AlraVio
 
                 Rectangle rect = bitInfoEditing.ValueRectangle;
                 rect.Offset(0, scrollYOffset);
-                Rectangle rect2 = new Rectangle(rect.X, rect.Y - 20, rect.Width, rect.Height + 20);
-                Invalidate(rect2);
+                Rectangle repaintRect = new Rectangle(rect.X, rect.Y - 20, rect.Width, rect.Height + 20);
+                Invalidate(repaintRect);
 
                 // A rejected entry (null from ParseFormat) cancels the edit: the field keeps its
                 // value and nothing is written.
@@ -868,7 +868,7 @@ namespace AlraVio
             if (e.Button == MouseButtons.Right)
             {
 
-                Point p1 = PointToScreen(p);
+                Point screenPoint = PointToScreen(p);
                 foreach (BitInfo bitInfo in currentRegister.BitInfo)
                 {
                     Rectangle rect = bitInfo.ValueRectangle;
@@ -876,7 +876,7 @@ namespace AlraVio
                     if (rect.Contains(p))
                     {
                         bitInfoRightClick = bitInfo;
-                        contextMenuStrip2.Show(p1);
+                        contextMenuStrip2.Show(screenPoint);
                         break;
                     }
                 }
@@ -917,8 +917,8 @@ namespace AlraVio
                                 ValueToBits(currentRegister);
                             }
                             DalvaTixParent.updateudNewValue(currentRegister.Value);
-                            Rectangle rect2 = new Rectangle(rect.X, rect.Y - 20, rect.Width, rect.Height + 20);
-                            Invalidate(rect2);
+                            Rectangle repaintRect = new Rectangle(rect.X, rect.Y - 20, rect.Width, rect.Height + 20);
+                            Invalidate(repaintRect);
 
                             Invalidate();
                             return;
@@ -928,8 +928,8 @@ namespace AlraVio
                             bitInfoEditing = bitInfo;
                             bitInfoEditing.Editing = true;
 
-                            Rectangle rect2 = new Rectangle(rect.X, rect.Y - 20, rect.Width, rect.Height + 20);
-                            Invalidate(rect2);
+                            Rectangle repaintRect = new Rectangle(rect.X, rect.Y - 20, rect.Width, rect.Height + 20);
+                            Invalidate(repaintRect);
 
                             // The box is placed over the value rectangle in client coordinates,
                             // and its text is selected in full so typing replaces it.
