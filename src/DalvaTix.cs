@@ -374,16 +374,16 @@ namespace AlraVio
             {
 
                 //Hex string conversion
-                int ord = 0;
-                // Only a lowercase "0x" prefix is read as hex. A failed hex parse leaves ord at 0,
+                int regIndex = 0;
+                // Only a lowercase "0x" prefix is read as hex. A failed hex parse leaves regIndex at 0,
                 // and int.Parse throws on other non-decimal text.
                 if (reg.RegIndex.StartsWith("0x"))
-                    int.TryParse(reg.RegIndex.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out ord);
+                    int.TryParse(reg.RegIndex.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out regIndex);
                 else
-                    ord = int.Parse(reg.RegIndex);
+                    regIndex = int.Parse(reg.RegIndex);
 
                 // At least two hex digits are shown. For example, "0x1A" and "26" both give "1A".
-                string s = ord.ToString("X2");
+                string s = regIndex.ToString("X2");
 
                 TreeNode node = new TreeNode(s + " " + reg.Name);
 
