@@ -250,7 +250,7 @@ namespace AlraVio
 
                 register1.DisplayRegister(myReg);
                
-                lastRegIndex = (int)ConvertRegIndex.Convert(myReg.RegIndex);
+                lastRegIndex = ConvertRegIndex.Convert(myReg.RegIndex);
 
                 // Setting udNewValue below raises ValueChanged. This flag makes
                 // udNewValue_ValueChanged ignore it, so displaying a register does not write it
@@ -258,7 +258,7 @@ namespace AlraVio
                 NoudNewValueEvents = true;
                 // Maximum is set before Value because NumericUpDown throws when Value exceeds
                 // Maximum. For example, BitLength 16 gives a maximum of 65535.
-                udNewValue.Maximum = ((long)(1L << myReg.BitLength)) - 1;
+                udNewValue.Maximum = (1L << myReg.BitLength) - 1;
 
                 udNewValue.Value = (decimal)myReg.GetValue();
 
@@ -374,16 +374,16 @@ namespace AlraVio
             {
 
                 //Hex string conversion
-                int ord = 0;
-                // Only a lowercase "0x" prefix is read as hex. A failed hex parse leaves ord at 0,
+                int regIndex = 0;
+                // Only a lowercase "0x" prefix is read as hex. A failed hex parse leaves regIndex at 0,
                 // and int.Parse throws on other non-decimal text.
                 if (reg.RegIndex.StartsWith("0x"))
-                    int.TryParse(reg.RegIndex.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out ord);
+                    int.TryParse(reg.RegIndex.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out regIndex);
                 else
-                    ord = int.Parse(reg.RegIndex);
+                    regIndex = int.Parse(reg.RegIndex);
 
                 // At least two hex digits are shown. For example, "0x1A" and "26" both give "1A".
-                string s = ord.ToString("X2");
+                string s = regIndex.ToString("X2");
 
                 TreeNode node = new TreeNode(s + " " + reg.Name);
 
@@ -570,9 +570,9 @@ namespace AlraVio
                 // case-insensitive substring search over field names.
                 if (cboSearch.Text == "*")
                 {
-                    foreach (uint i in regMap.Keys)
+                    foreach (uint address in regMap.Keys)
                     {
-                        Register myReg = RegisterByAddress(i);
+                        Register myReg = RegisterByAddress(address);
                         if (myReg != null)
                         {
                             foreach (BitDescription bd in myReg.BitDescriptions)
@@ -584,7 +584,7 @@ namespace AlraVio
                                     item.Text = bd.Name;
                                     // Value holds the register index that the selection handlers
                                     // use to pick a tree node.
-                                    item.Value = (int)i;
+                                    item.Value = (int)address;
 
                                     cboSearch.Items.Add(item);
 
@@ -599,9 +599,9 @@ namespace AlraVio
                 else
                 {
 
-                    foreach (uint i in regMap.Keys)
+                    foreach (uint address in regMap.Keys)
                     {
-                        Register myReg = RegisterByAddress(i);
+                        Register myReg = RegisterByAddress(address);
                         if (myReg != null)
                         {
                             foreach (BitDescription bd in myReg.BitDescriptions)
@@ -610,7 +610,7 @@ namespace AlraVio
                                 {
                                     ComboboxItem item = new ComboboxItem();
                                     item.Text = bd.Name;
-                                    item.Value = (int)i;
+                                    item.Value = (int)address;
 
                                     cboSearch.Items.Add(item);
 
@@ -625,8 +625,7 @@ namespace AlraVio
                 // the match count.
                 if (matchCount == 1)
                 {
-                    var item = new ComboboxItem();
-                    item = (ComboboxItem)cboSearch.Items[0];
+                    var item = (ComboboxItem)cboSearch.Items[0];
                     cboSearch.Text = item.Text;
                     // comboBoxContains matches substrings. A name already contained in a longer
                     // history entry counts as present and is not added again.
@@ -648,7 +647,6 @@ namespace AlraVio
             if(Index < treeView1.Nodes.Count && Index >= 0)
             {
                 lastSelected = treeView1.Nodes[Index];
-                Register myReg = (Register)treeView1.Nodes[Index].Tag;
 
                 // Setting SelectedNode raises AfterSelect, which displays the register.
                 treeView1.SelectedNode = treeView1.Nodes[Index];
@@ -660,15 +658,15 @@ namespace AlraVio
             
             if (cboSearch.SelectedItem != null)
             {
-                int i = (cboSearch.SelectedItem as ComboboxItem).Value;
+                int address = (cboSearch.SelectedItem as ComboboxItem).Value;
 
-                treeView1.SelectedNode = treeView1.Nodes[regs.RegisterDescriptions.IndexOf(RegisterByAddress((uint)i))];
+                treeView1.SelectedNode = treeView1.Nodes[regs.RegisterDescriptions.IndexOf(RegisterByAddress((uint)address))];
 
                 if (!comboBoxContains(cboHistory, cboSearch.SelectedItem.ToString()))
                 {
                     var item = new ComboboxItem();
                     item.Text = cboSearch.SelectedItem.ToString();
-                    item.Value = i;
+                    item.Value = address;
                     cboHistory.Items.Add(item);
                 }
 
@@ -691,9 +689,9 @@ namespace AlraVio
         {
             if (cboHistory.SelectedItem != null)
             {
-                int i = (cboHistory.SelectedItem as ComboboxItem).Value;
+                int address = (cboHistory.SelectedItem as ComboboxItem).Value;
 
-                treeView1.SelectedNode = treeView1.Nodes[regs.RegisterDescriptions.IndexOf(RegisterByAddress((uint)i))];
+                treeView1.SelectedNode = treeView1.Nodes[regs.RegisterDescriptions.IndexOf(RegisterByAddress((uint)address))];
 
             }
         }
@@ -761,8 +759,8 @@ namespace AlraVio
                 // is the hex label built in PopulateTreeControl. For example, "TreeNode: 1A CTRL"
                 // gives "1A".
                 string hibound = treeView1.Nodes[treeView1.Nodes.Count - 1].ToString().Split(' ')[1];
-                string s;
-                string[] test;
+                string label;
+                string[] tokens;
 
                 int iLoBound = 0;
                 int iHibound = 0;
@@ -792,15 +790,15 @@ namespace AlraVio
                             for (int i = 0; i < treeView1.Nodes.Count; i++)
                             {
 
-                                test = treeView1.Nodes[i].ToString().Split(' ');
-                                if (test.GetUpperBound(0) > 0)
+                                tokens = treeView1.Nodes[i].ToString().Split(' ');
+                                if (tokens.GetUpperBound(0) > 0)
                                 {
-                                    s = test[1];
+                                    label = tokens[1];
 
                                     // Labels are compared as text, ignoring case. "1a" finds "1A",
                                     // but "A" does not find "0A", because labels are padded to two
                                     // digits.
-                                    if (s.ToUpper() == response.ToUpper())
+                                    if (label.ToUpper() == response.ToUpper())
                                     {
                                         SelectRegister(i);
                                     }
