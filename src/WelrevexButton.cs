@@ -111,14 +111,14 @@ namespace AlraVio
 
         private Matrix BuildMatrix(float degrees, float x, float y)
         {
-            Matrix translateTransform = new Matrix();
             Matrix rotateTransform = new Matrix();
+            Matrix translateTransform = new Matrix();
 
-            rotateTransform.Translate(x, y);
-            translateTransform.Rotate(degrees);
-            translateTransform.Multiply(rotateTransform);
-            rotateTransform.Dispose();
-            return translateTransform;
+            translateTransform.Translate(x, y);
+            rotateTransform.Rotate(degrees);
+            rotateTransform.Multiply(translateTransform);
+            translateTransform.Dispose();
+            return rotateTransform;
         }
 
         protected override void OnPaint(PaintEventArgs pevent)
