@@ -126,8 +126,8 @@ namespace AlraVio
             Color bg = Color.FromArgb(237, 237, 237);
             Color edge = Color.FromArgb(202, 202, 202);
             
-            Color bgBad = Color.FromArgb(240, 240, 240);
-            Color edgeBad = Color.FromArgb(246, 246, 246);
+            Color bgDisabled = Color.FromArgb(240, 240, 240);
+            Color edgeDisabled = Color.FromArgb(246, 246, 246);
             
             Color bgPressed = Color.FromArgb(152, 243, 236);
             Color edgePressed = Color.FromArgb(29, 211, 210);
@@ -139,7 +139,7 @@ namespace AlraVio
             Color edgeFocused = Color.FromArgb(29, 211, 210);
             
             Color fontColor = Color.Black;
-            Color fontColorBad = Color.Gray;
+            Color fontColorDisabled = Color.Gray;
 
 
             Color bgChosen = bg;
@@ -174,9 +174,9 @@ namespace AlraVio
             // pressed.
             if (!this.Enabled) 
             {
-                fontChosen = fontColorBad;
-                bgChosen = bgBad;
-                edgeChosen = edgeBad;
+                fontChosen = fontColorDisabled;
+                bgChosen = bgDisabled;
+                edgeChosen = edgeDisabled;
             }
 
 
@@ -193,9 +193,9 @@ namespace AlraVio
 
             GraphicsPath edges = new GraphicsPath();
             edges.StartFigure();            
-            Matrix outerIn = BuildMatrix(15f, 0f, 0f);
+            Matrix stepRotation = BuildMatrix(15f, 0f, 0f);
             Matrix inDown = BuildMatrix(90f, 0f, 0f);
-            Matrix mover = BuildMatrix(0f, (float)5, (float)5);
+            Matrix mover = BuildMatrix(0f, 5f, 5f);
 
 
             PointF p = (PointF)new Point(0, 0);
@@ -206,7 +206,7 @@ namespace AlraVio
             // gives six points from 15 to 90 degrees at radius 5.
             for (int r = 0; r < opoints1.Length; r++)
             {
-                outerIn.TransformPoints(innerPoints);
+                stepRotation.TransformPoints(innerPoints);
                 opoints1[r] = new PointF(innerPoints[0].X, innerPoints[0].Y);
             }
             
@@ -292,13 +292,11 @@ namespace AlraVio
             using (Pen edgeChosenPen = new Pen(edgeChosenReal, 1.0f))
                 g.DrawPath(edgeChosenPen, edges);
 
-            Color realBGFG = this.ForeColor;
-
             if (!this.Enabled)
             {
                 fontChosen = Color.Gray;                
             }
-            using (SolidBrush fontEdge = new SolidBrush(fontChosen))
+            using (SolidBrush textBrush = new SolidBrush(fontChosen))
             using (StringFormat sFormat = new StringFormat())
             {
                 sFormat.Alignment = StringAlignment.Center;
@@ -347,7 +345,7 @@ namespace AlraVio
                 // Text without an ampersand is drawn without an underline.
                 if (chrPos == -1)
                 {
-                    g.DrawString(tmp_txt.ToString(), this.Font, fontEdge, startXPosition, startYPosition);
+                    g.DrawString(tmp_txt.ToString(), this.Font, textBrush, startXPosition, startYPosition);
                 }
                 else
                 {
@@ -389,21 +387,21 @@ namespace AlraVio
                     // when the underline is drawn.
                     Region[] regions = g.MeasureCharacterRanges(tmp_txt.ToString(), this.Font, this.ClientRectangle, sf);
 
-                    g.DrawString(tmp_txt.ToString(), this.Font, fontEdge, startXPosition, startYPosition);
+                    g.DrawString(tmp_txt.ToString(), this.Font, textBrush, startXPosition, startYPosition);
                     Color realFore = this.ForeColor;
                     if (!this.Enabled)
                     {
                         realFore = Color.Gray;
                     }
-                    using (Pen undersliner = new Pen(realFore, 1.0f))
+                    using (Pen underlinePen = new Pen(realFore, 1.0f))
                     {
                         // aPos picks which measured range is underlined: 0 when the ampersand
                         // leads the text, otherwise 1.
                         RectangleF line = regions[aPos].GetBounds(g);
                         // The underline is raised from the bottom of the character box by a
                         // twelfth of its height, which is 2 pixels for a 24-pixel-high box.
-                        float numXTH = line.Height / 12f;
-                        g.DrawLine(undersliner, line.Left + startXPosition, line.Bottom + startYPosition - numXTH, line.Right + startXPosition, line.Bottom + startYPosition - numXTH);
+                        float underlineRaise = line.Height / 12f;
+                        g.DrawLine(underlinePen, line.Left + startXPosition, line.Bottom + startYPosition - underlineRaise, line.Right + startXPosition, line.Bottom + startYPosition - underlineRaise);
                     }             
                     sf.Dispose();
                     foreach (Region region in regions) region.Dispose();
@@ -414,7 +412,7 @@ namespace AlraVio
             }
             edges.Dispose();
             if (edge2 != null) edge2.Dispose();
-            outerIn.Dispose(); inDown.Dispose(); mover.Dispose();
+            stepRotation.Dispose(); inDown.Dispose(); mover.Dispose();
 
         }
 
