@@ -116,14 +116,14 @@ namespace AlraVio
             Color backgroundTopStart = Color.FromArgb(0xed, 0xed, 0xed);
             Color backgroundTopEnd = Color.FromArgb(0xca, 0xca, 0xca);
 
-            Color backgroundTopHoverStart = Color.FromArgb(0xf0, 0xf0, 0xf0);
-            Color backgroundTopHoverEnd = Color.FromArgb(0xf6, 0xf6, 0xf6);
+            Color backgroundTopDisabledStart = Color.FromArgb(0xf0, 0xf0, 0xf0);
+            Color backgroundTopDisabledEnd = Color.FromArgb(0xf6, 0xf6, 0xf6);
 
             Color backgroundTopPressStart = Color.FromArgb(0x98, 0xf3, 0xec);
             Color backgroundTopPressEnd = Color.FromArgb(0x1d, 0xd3, 0xd2);
 
-            Color topHoverBorderStart = Color.FromArgb(0xd8, 0xf3, 0xf1);
-            Color topHoverBorderEnd = Color.FromArgb(0xa0, 0xe0, 0xdc);
+            Color backgroundTopHoverStart = Color.FromArgb(0xd8, 0xf3, 0xf1);
+            Color backgroundTopHoverEnd = Color.FromArgb(0xa0, 0xe0, 0xdc);
 
             Color borderColor = Color.FromArgb(0xce, 0xce, 0xce);
             Color focusBorderColor = Color.FromArgb(0x1d, 0xd3, 0xd2);
@@ -141,8 +141,8 @@ namespace AlraVio
             // hover.
             if (hover == true)
             {
-                currentStart = topHoverBorderStart;
-                currentEnd = topHoverBorderEnd;
+                currentStart = backgroundTopHoverStart;
+                currentEnd = backgroundTopHoverEnd;
             }
             if (pressed == true)
             {
@@ -153,8 +153,8 @@ namespace AlraVio
             if (!Enabled)
             {
                 currentTextColor = disableColor;
-                currentStart = backgroundTopHoverStart;
-                currentEnd = backgroundTopHoverEnd;
+                currentStart = backgroundTopDisabledStart;
+                currentEnd = backgroundTopDisabledEnd;
             }
 
 
@@ -183,7 +183,7 @@ namespace AlraVio
             if (textEnable == false)
                 topHeight = 0;
 
-            Rectangle upperRect = Rectangle.FromLTRB(ClientRectangle.Left,
+            Rectangle panelRect = Rectangle.FromLTRB(ClientRectangle.Left,
                 ClientRectangle.Top + topHeight,
                 ClientRectangle.Right,
                 ClientRectangle.Bottom);
@@ -194,15 +194,15 @@ namespace AlraVio
             GraphicsPath path = new GraphicsPath();
 
             path.StartFigure();
-            path.AddArc(upperRect.Left,
-                    upperRect.Top,
+            path.AddArc(panelRect.Left,
+                    panelRect.Top,
                     spacing, spacing, 180, 90);
-            path.AddArc(upperRect.Right - (spacing + 1),
-                        upperRect.Top,
+            path.AddArc(panelRect.Right - (spacing + 1),
+                        panelRect.Top,
                         spacing, spacing, 270, 90);
-            path.AddArc(upperRect.Right - (spacing + 1), upperRect.Bottom - (spacing + 1),
+            path.AddArc(panelRect.Right - (spacing + 1), panelRect.Bottom - (spacing + 1),
                 spacing, spacing, 0, 90);
-            path.AddArc(upperRect.Left, upperRect.Bottom - (spacing + 1),
+            path.AddArc(panelRect.Left, panelRect.Bottom - (spacing + 1),
                 spacing, spacing, 90, 90);
             path.CloseFigure();
 
