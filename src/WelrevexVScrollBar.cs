@@ -46,9 +46,6 @@ namespace AlraVio
             // layout below, so the buttons are square.
             clientRect.Inflate(-2, -2);
             float buttonSize = clientRect.Width;
-            float knobMaxHeight = clientRect.Width + (clientRect.Width * 0.33f);
-            float percent = 0.2f;
-            float borderThickness = clientRect.Width * percent;
 
 
 
@@ -121,8 +118,6 @@ namespace AlraVio
             // Narrows the knob by 4 pixels per side. The end caps are semicircles of that width,
             // and closing the figure joins them with straight sides.
             rect.Inflate(-4, 0);
-            float percent = 0.33f;
-            float borderThickness = percent * rect.Height;
             GraphicsPath path = new GraphicsPath();
             path.StartFigure();
             path.AddArc(rect.Left, rect.Top, rect.Width, rect.Width, 180, 180);
