@@ -395,8 +395,8 @@ namespace AlraVio
             Color knobSecondaryColor = Color.FromArgb(29, 211, 210);
             Color knobFocusedColor = Color.Black;
             Color knobOutlineColorDisabled = Color.Gray;
-            Color knobOutlineColor = Color.DarkGray;
-            Color knobOutlineTopLeft = bgPrimaryColor;
+            Color trackStartColor = Color.DarkGray;
+            Color trackEndColor = bgPrimaryColor;
             Color knobOutlineTopLeftDisabled = knobFocusedColor;
             Color knobCurrentColor = knobPrimaryColor;
             Color knobOutlinePrimaryColor = Color.Black;
@@ -413,23 +413,23 @@ namespace AlraVio
                 knobCurrentColor = knobSecondaryColor;
             }
 
-            Color knobTickColor = Color.White;
-            Color knobTickColor2 = Color.LightGray;
-            Color knobOutlineColor2 = knobPrimaryColor;
-            Color knobOutlineColor3Disabled = knobPrimaryColor;
+            Color knobStartColor = Color.White;
+            Color knobEndColor = Color.LightGray;
+            Color knobBorderColor = knobPrimaryColor;
+            Color tickLineColor = knobPrimaryColor;
 
 
             if (!this.Enabled)
             {
                 knobOutlineTopLeftDisabled = knobOutlineColorDisabled;
-                knobOutlineColor = bgPrimaryColorDisabled;
-                knobOutlineTopLeft = bgSecondaryColorDisabled;
+                trackStartColor = bgPrimaryColorDisabled;
+                trackEndColor = bgSecondaryColorDisabled;
 
                 int grayLevel = 215;
-                knobOutlineColor3Disabled = Color.FromArgb(grayLevel, grayLevel, grayLevel);
-                knobTickColor = Color.FromArgb(grayLevel + 25, grayLevel + 25, grayLevel + 25);
-                knobTickColor2 = Color.FromArgb(grayLevel + 25, grayLevel + 25, grayLevel + 25);
-                knobOutlineColor2 = Color.FromArgb(grayLevel, grayLevel, grayLevel);
+                tickLineColor = Color.FromArgb(grayLevel, grayLevel, grayLevel);
+                knobStartColor = Color.FromArgb(grayLevel + 25, grayLevel + 25, grayLevel + 25);
+                knobEndColor = Color.FromArgb(grayLevel + 25, grayLevel + 25, grayLevel + 25);
+                knobBorderColor = Color.FromArgb(grayLevel, grayLevel, grayLevel);
             }
             Graphics graphics = pevent.Graphics;
             graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
@@ -559,7 +559,7 @@ namespace AlraVio
             {
                 if (this.TickStyle != TickStyle.None)
                 {
-                    DrawTicks(graphics, tickRects, knobOutlineColor3Disabled);
+                    DrawTicks(graphics, tickRects, tickLineColor);
 
                     if (this.TickStyle == TickStyle.Both)
                     {
@@ -570,16 +570,16 @@ namespace AlraVio
                         resetMatrix.Translate(0.0F, -25.0F);
                         graphics.Transform = resetMatrix;
 
-                        DrawTicks(graphics, tickRects, knobOutlineColor3Disabled);
+                        DrawTicks(graphics, tickRects, tickLineColor);
 
                         graphics.Transform = new System.Drawing.Drawing2D.Matrix();
                     }
                 }
             }
 
-            DrawTrack(graphics, trackRect, knobOutlineColor, knobOutlineTopLeft);
+            DrawTrack(graphics, trackRect, trackStartColor, trackEndColor);
 
-            DrawKnob(graphics, knobRect, knobTickColor, knobTickColor2, knobOutlineColor2);
+            DrawKnob(graphics, knobRect, knobStartColor, knobEndColor, knobBorderColor);
         }
         #endregion
         #region Private Draw Functions
