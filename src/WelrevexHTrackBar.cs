@@ -332,8 +332,8 @@ namespace AlraVio
         {
             if (isDragging)
             {
-                float subSquare;
-                float Value;
+                float squaredDistance;
+                float distanceX;
                 float smallestDistance = float.MaxValue;
                 int closestValue = this.Minimum;
                 int incement = this.Minimum;
@@ -344,11 +344,11 @@ namespace AlraVio
                 // points at x 9, 19 and 29 and the mouse at 22, the point at 19 is picked.
                 foreach (HotPoints point in valueHotMousePoints)
                 {
-                    Value = e.Location.X - point.Location.X;
-                    subSquare = Value * Value;
-                    if (subSquare < smallestDistance)
+                    distanceX = e.Location.X - point.Location.X;
+                    squaredDistance = distanceX * distanceX;
+                    if (squaredDistance < smallestDistance)
                     {
-                        smallestDistance = subSquare;
+                        smallestDistance = squaredDistance;
                         closestValue = incement;
                         hotPoint = point;
                     }
@@ -512,13 +512,13 @@ namespace AlraVio
             if (this.Maximum - this.Minimum >= 0)
             {
                 Rectangle tickRect;
-                float percentage2 = ((float)ticksRect.Width) / ((float)Math.Max(1, this.Maximum - this.Minimum));
+                float pixelsPerUnit = ((float)ticksRect.Width) / ((float)Math.Max(1, this.Maximum - this.Minimum));
                 for (int i = this.Minimum; i <= this.Maximum; i += Interval)
                 {
 
 
 
-                    float ticksLocation = ((float)i - (float)Minimum) * percentage2;
+                    float ticksLocation = ((float)i - (float)Minimum) * pixelsPerUnit;
                     tickRect = new Rectangle((int)(ticksLocation + ticksRect.Left), ticksRect.Top, 1, tickHeight);
 
                     valueHotMousePoints.Add(new HotPoints(tickRect.Location, i));
@@ -529,13 +529,13 @@ namespace AlraVio
             if (this.Maximum - this.Minimum != 0)
             {
                 Rectangle tickRect;
-                float percentage2 = ((float)ticksRect.Width) / ((float)(this.Maximum - this.Minimum));
+                float pixelsPerUnit = ((float)ticksRect.Width) / ((float)(this.Maximum - this.Minimum));
                 for (int i = this.Minimum; i <= this.Maximum; i += this.TickFrequency)
                 {
 
 
 
-                    float ticksLocation = ((float)i - (float)Minimum) * percentage2;
+                    float ticksLocation = ((float)i - (float)Minimum) * pixelsPerUnit;
                     tickRect = new Rectangle((int)(ticksLocation + ticksRect.Left), ticksRect.Top, 1, tickHeight);
 
                     tickRects.Add(tickRect);
