@@ -439,15 +439,14 @@ namespace AlraVio
                 parentColor = Color.FromArgb(255, this.Parent.BackColor.R, this.Parent.BackColor.G, this.Parent.BackColor.B);
             }
             graphics.Clear(parentColor);
-            int maxHeight = MAX_HEIGHT;
             int tickHeight = 3;
 
             Rectangle outerClientRect = new Rectangle(ClientRectangle.Location, ClientRectangle.Size);
            
             //this displays your control when it isnt given a restricted height
-            if (outerClientRect.Size.Height > maxHeight)
+            if (outerClientRect.Size.Height > MAX_HEIGHT)
             {
-                outerClientRect.Size = new Size(outerClientRect.Width, 30);
+                outerClientRect.Size = new Size(outerClientRect.Width, MAX_HEIGHT);
             }
 
             // The upper two thirds hold the track and knob. Example: a height of 30 gives 20, a
@@ -658,7 +657,7 @@ namespace AlraVio
             {
                 path.AddArc(knobRect.Left, knobRect.Bottom - MIN_HEIGHT, knobRect.Width, knobRect.Width, 0, 180);
                 points.Add(new Point(knobRect.Left, knobRect.Top));
-                points.Add(new Point(knobRect.Left + Convert.ToInt32(knobRect.Width / 2), knobRect.Top - 6));
+                points.Add(new Point(knobRect.Left + knobRect.Width / 2, knobRect.Top - 6));
                 points.Add(new Point(knobRect.Right, knobRect.Top));
                 path.AddLines(points.ToArray());
             }
