@@ -332,8 +332,8 @@ namespace AlraVio
         {
             if (isDragging)
             {
-                float subSquare;
-                float Value;
+                float squaredDistance;
+                float distanceX;
                 float smallestDistance = float.MaxValue;
                 int closestValue = this.Minimum;
                 int incement = this.Minimum;
@@ -344,11 +344,11 @@ namespace AlraVio
                 // points at x 9, 19 and 29 and the mouse at 22, the point at 19 is picked.
                 foreach (HotPoints point in valueHotMousePoints)
                 {
-                    Value = e.Location.X - point.Location.X;
-                    subSquare = Value * Value;
-                    if (subSquare < smallestDistance)
+                    distanceX = e.Location.X - point.Location.X;
+                    squaredDistance = distanceX * distanceX;
+                    if (squaredDistance < smallestDistance)
                     {
-                        smallestDistance = subSquare;
+                        smallestDistance = squaredDistance;
                         closestValue = incement;
                         hotPoint = point;
                     }
@@ -395,8 +395,8 @@ namespace AlraVio
             Color knobSecondaryColor = Color.FromArgb(29, 211, 210);
             Color knobFocusedColor = Color.Black;
             Color knobOutlineColorDisabled = Color.Gray;
-            Color knobOutlineColor = Color.DarkGray;
-            Color knobOutlineTopLeft = bgPrimaryColor;
+            Color trackStartColor = Color.DarkGray;
+            Color trackEndColor = bgPrimaryColor;
             Color knobOutlineTopLeftDisabled = knobFocusedColor;
             Color knobCurrentColor = knobPrimaryColor;
             Color knobOutlinePrimaryColor = Color.Black;
@@ -413,23 +413,23 @@ namespace AlraVio
                 knobCurrentColor = knobSecondaryColor;
             }
 
-            Color knobTickColor = Color.White;
-            Color knobTickColor2 = Color.LightGray;
-            Color knobOutlineColor2 = knobPrimaryColor;
-            Color knobOutlineColor3Disabled = knobPrimaryColor;
+            Color knobStartColor = Color.White;
+            Color knobEndColor = Color.LightGray;
+            Color knobBorderColor = knobPrimaryColor;
+            Color tickLineColor = knobPrimaryColor;
 
 
             if (!this.Enabled)
             {
                 knobOutlineTopLeftDisabled = knobOutlineColorDisabled;
-                knobOutlineColor = bgPrimaryColorDisabled;
-                knobOutlineTopLeft = bgSecondaryColorDisabled;
+                trackStartColor = bgPrimaryColorDisabled;
+                trackEndColor = bgSecondaryColorDisabled;
 
                 int grayLevel = 215;
-                knobOutlineColor3Disabled = Color.FromArgb(grayLevel, grayLevel, grayLevel);
-                knobTickColor = Color.FromArgb(grayLevel + 25, grayLevel + 25, grayLevel + 25);
-                knobTickColor2 = Color.FromArgb(grayLevel + 25, grayLevel + 25, grayLevel + 25);
-                knobOutlineColor2 = Color.FromArgb(grayLevel, grayLevel, grayLevel);
+                tickLineColor = Color.FromArgb(grayLevel, grayLevel, grayLevel);
+                knobStartColor = Color.FromArgb(grayLevel + 25, grayLevel + 25, grayLevel + 25);
+                knobEndColor = Color.FromArgb(grayLevel + 25, grayLevel + 25, grayLevel + 25);
+                knobBorderColor = Color.FromArgb(grayLevel, grayLevel, grayLevel);
             }
             Graphics graphics = pevent.Graphics;
             graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
@@ -439,15 +439,14 @@ namespace AlraVio
                 parentColor = Color.FromArgb(255, this.Parent.BackColor.R, this.Parent.BackColor.G, this.Parent.BackColor.B);
             }
             graphics.Clear(parentColor);
-            int maxHeight = MAX_HEIGHT;
             int tickHeight = 3;
 
             Rectangle outerClientRect = new Rectangle(ClientRectangle.Location, ClientRectangle.Size);
            
             //this displays your control when it isnt given a restricted height
-            if (outerClientRect.Size.Height > maxHeight)
+            if (outerClientRect.Size.Height > MAX_HEIGHT)
             {
-                outerClientRect.Size = new Size(outerClientRect.Width, 30);
+                outerClientRect.Size = new Size(outerClientRect.Width, MAX_HEIGHT);
             }
 
             // The upper two thirds hold the track and knob. Example: a height of 30 gives 20, a
@@ -512,13 +511,13 @@ namespace AlraVio
             if (this.Maximum - this.Minimum >= 0)
             {
                 Rectangle tickRect;
-                float percentage2 = ((float)ticksRect.Width) / ((float)Math.Max(1, this.Maximum - this.Minimum));
+                float pixelsPerUnit = ((float)ticksRect.Width) / ((float)Math.Max(1, this.Maximum - this.Minimum));
                 for (int i = this.Minimum; i <= this.Maximum; i += Interval)
                 {
 
 
 
-                    float ticksLocation = ((float)i - (float)Minimum) * percentage2;
+                    float ticksLocation = ((float)i - (float)Minimum) * pixelsPerUnit;
                     tickRect = new Rectangle((int)(ticksLocation + ticksRect.Left), ticksRect.Top, 1, tickHeight);
 
                     valueHotMousePoints.Add(new HotPoints(tickRect.Location, i));
@@ -529,13 +528,13 @@ namespace AlraVio
             if (this.Maximum - this.Minimum != 0)
             {
                 Rectangle tickRect;
-                float percentage2 = ((float)ticksRect.Width) / ((float)(this.Maximum - this.Minimum));
+                float pixelsPerUnit = ((float)ticksRect.Width) / ((float)(this.Maximum - this.Minimum));
                 for (int i = this.Minimum; i <= this.Maximum; i += this.TickFrequency)
                 {
 
 
 
-                    float ticksLocation = ((float)i - (float)Minimum) * percentage2;
+                    float ticksLocation = ((float)i - (float)Minimum) * pixelsPerUnit;
                     tickRect = new Rectangle((int)(ticksLocation + ticksRect.Left), ticksRect.Top, 1, tickHeight);
 
                     tickRects.Add(tickRect);
@@ -559,7 +558,7 @@ namespace AlraVio
             {
                 if (this.TickStyle != TickStyle.None)
                 {
-                    DrawTicks(graphics, tickRects, knobOutlineColor3Disabled);
+                    DrawTicks(graphics, tickRects, tickLineColor);
 
                     if (this.TickStyle == TickStyle.Both)
                     {
@@ -570,16 +569,16 @@ namespace AlraVio
                         resetMatrix.Translate(0.0F, -25.0F);
                         graphics.Transform = resetMatrix;
 
-                        DrawTicks(graphics, tickRects, knobOutlineColor3Disabled);
+                        DrawTicks(graphics, tickRects, tickLineColor);
 
                         graphics.Transform = new System.Drawing.Drawing2D.Matrix();
                     }
                 }
             }
 
-            DrawTrack(graphics, trackRect, knobOutlineColor, knobOutlineTopLeft);
+            DrawTrack(graphics, trackRect, trackStartColor, trackEndColor);
 
-            DrawKnob(graphics, knobRect, knobTickColor, knobTickColor2, knobOutlineColor2);
+            DrawKnob(graphics, knobRect, knobStartColor, knobEndColor, knobBorderColor);
         }
         #endregion
         #region Private Draw Functions
@@ -658,7 +657,7 @@ namespace AlraVio
             {
                 path.AddArc(knobRect.Left, knobRect.Bottom - MIN_HEIGHT, knobRect.Width, knobRect.Width, 0, 180);
                 points.Add(new Point(knobRect.Left, knobRect.Top));
-                points.Add(new Point(knobRect.Left + Convert.ToInt32(knobRect.Width / 2), knobRect.Top - 6));
+                points.Add(new Point(knobRect.Left + knobRect.Width / 2, knobRect.Top - 6));
                 points.Add(new Point(knobRect.Right, knobRect.Top));
                 path.AddLines(points.ToArray());
             }
