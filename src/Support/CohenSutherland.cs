@@ -144,11 +144,11 @@ namespace AlraVio.Support
             // Points are returned as doubles. Callers convert them when drawing.
             if(accept)
             {
-                List<PointDType> rect2 = new List<PointDType>();
-                rect2.Add(new PointDType(x0, y0));
-                rect2.Add(new PointDType(x1, y1));
+                List<PointDType> clippedLine = new List<PointDType>();
+                clippedLine.Add(new PointDType(x0, y0));
+                clippedLine.Add(new PointDType(x1, y1));
 
-                return rect2;
+                return clippedLine;
             }
 
             return null;
