@@ -64,7 +64,6 @@ namespace AlraVio.Support
             double lastValue = series.Data[0].y;
             eBehaviour lastBehaviour = eBehaviour.eNochange;
             eBehaviour thisBehaviour = eBehaviour.eNochange;
-            int KK = 0;
 
             XYPair lastPair = series.Data[0];
 
@@ -120,7 +119,6 @@ namespace AlraVio.Support
                 lastBehaviour = thisBehaviour;
                 lastValue = thisPair.y;
                 lastPair = thisPair;
-                KK++;
             }
         }
     }
