@@ -36,7 +36,7 @@ namespace AlraVio.Support
                 // Centring uses half the unpadded width, so the box extends 5 px further right
                 // than left. For example, a width of 80.6 gives a 90 px box spanning pt.X - 40 to
                 // pt.X + 50.
-                textRect.Offset(-(int)(textSize.Width/2), (int)(0));
+                textRect.Offset(-(int)(textSize.Width/2), 0);
                 break;
                 
               case eTextRectPosition.eTopLeft:
