@@ -305,18 +305,18 @@ namespace AlraVio.Support
                             //   screen co-ordinate form
                             PointDType LP0 = new PointDType(overlay.LineFromPoint.X, overlay.LineFromPoint.Y);
                             PointDType LP1 = new PointDType(overlay.LineToPoint.X, overlay.LineToPoint.Y);
-                            List<PointDType> lst2 = _CCGraphHelper.ClipLine(LP0, LP1, overlay.ClipRectangle);
-                            if (lst2 == null) continue;
-                            if (lst2.Count < 2) continue;
-                            graphics.DrawLine(pen, lst2[0].ToPointF(), lst2[1].ToPointF());
+                            List<PointDType> clippedLine = _CCGraphHelper.ClipLine(LP0, LP1, overlay.ClipRectangle);
+                            if (clippedLine == null) continue;
+                            if (clippedLine.Count < 2) continue;
+                            graphics.DrawLine(pen, clippedLine[0].ToPointF(), clippedLine[1].ToPointF());
                             if (overlay.Shadow)
                             {
-                                using (Pen pen2 = new Pen(Color.FromArgb(200, 200, 200)))
+                                using (Pen shadowPen = new Pen(Color.FromArgb(200, 200, 200)))
                                 {
                                     // The shadow is offset by -1,-1, then the offset is undone so
                                     // any transform that was set before Draw stays.
                                     graphics.TranslateTransform(-1, -1);
-                                    graphics.DrawLine(pen2, lst2[0].ToPointF(), lst2[1].ToPointF());
+                                    graphics.DrawLine(shadowPen, clippedLine[0].ToPointF(), clippedLine[1].ToPointF());
                                     graphics.TranslateTransform(1, 1);
                                 }
 
@@ -326,10 +326,10 @@ namespace AlraVio.Support
                         {
                             graphics.DrawLine(pen, overlay.LineFromPoint, overlay.LineToPoint);
                             if (overlay.Shadow)
-                                using (Pen pen2 = new Pen(Color.FromArgb(200, 200, 200)))
+                                using (Pen shadowPen = new Pen(Color.FromArgb(200, 200, 200)))
                                 {
                                     graphics.TranslateTransform(-1, -1);
-                                    graphics.DrawLine(pen2, overlay.LineFromPoint, overlay.LineToPoint);
+                                    graphics.DrawLine(shadowPen, overlay.LineFromPoint, overlay.LineToPoint);
                                     graphics.TranslateTransform(1, 1);
                                 }
 
@@ -422,8 +422,8 @@ namespace AlraVio.Support
                     if (!series.Data[i + 1].IsRenderedVisible) FindEdgeCulledOut(series.Data[i + 1], graphRect);
                     // This is the same clip the overlays use, against the plot rectangle. A null
                     // result means the segment lies fully outside.
-                    List<PointDType> lst2 = _CCGraphHelper.ClipLine(pt1, pt2, graphRect);
-                    if (lst2 == null) continue;
+                    List<PointDType> clippedLine = _CCGraphHelper.ClipLine(pt1, pt2, graphRect);
+                    if (clippedLine == null) continue;
 
                     switch (series.linePattern)
                     {
@@ -448,7 +448,7 @@ namespace AlraVio.Support
                     // rest of the series.
                     try
                     {
-                        graphics.DrawLine(pen, lst2[0].ToPointF(), lst2[1].ToPointF());
+                        graphics.DrawLine(pen, clippedLine[0].ToPointF(), clippedLine[1].ToPointF());
                     }
                     catch (Exception)
                     {
