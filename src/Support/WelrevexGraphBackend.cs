@@ -611,12 +611,12 @@ namespace AlraVio.Support
                     }
                 }
 
-                double gridXMin = axisInfo.GridXMinor;
-                double gridXMaj = axisInfo.GridXMajor;
+                double gridXMinor = axisInfo.GridXMinor;
+                double gridXMajor = axisInfo.GridXMajor;
 
                 // Adding the step drifts x slightly from exact multiples. The rounding below
                 // removes this drift for the major-line test.
-                for (double x = loopStart; x <= loopEnd; x += gridXMin)
+                for (double x = loopStart; x <= loopEnd; x += gridXMinor)
                 {
                     float ax, ay, bx, by;
                     ax = bx = (float)((x - AxisXMin) * kx) + left;
@@ -626,8 +626,8 @@ namespace AlraVio.Support
                     // Rounding to 8 places removes the accumulated error, for example 4.9999999998
                     // becomes 5, so the modulo test can detect a major line. It is also the text
                     // printed for the tick.
-                    double mod10Factor = Math.Round(x, 8);
-                    if (mod10Factor % gridXMaj == 0) isMajorGridLine = true; else isMajorGridLine = false;
+                    double tickValue = Math.Round(x, 8);
+                    if (tickValue % gridXMajor == 0) isMajorGridLine = true; else isMajorGridLine = false;
                     if (isMajorGridLine) color = colorMajor;
                     // Lines on or beyond the frame are skipped so they do not cover the border.
                     if (ax <= left) continue;
@@ -656,7 +656,7 @@ namespace AlraVio.Support
                     if (isMajorGridLine)
                     {
                         if (axisInfo.DrawXTickLabels)
-                            if (!axisInfo.SuppressShowingXNegativeValues || (axisInfo.SuppressShowingXNegativeValues && mod10Factor >= 0))
+                            if (!axisInfo.SuppressShowingXNegativeValues || (axisInfo.SuppressShowingXNegativeValues && tickValue >= 0))
                                 using (SolidBrush brush = new SolidBrush(colorTick))
                                 {
                                     // The x tick label is centered below the tick.
@@ -664,7 +664,7 @@ namespace AlraVio.Support
 
                                     float extraTickSpace = 5;
                                     float xOffset = ticklength + extraTickSpace;
-                                    string s = string.Format("{0}", mod10Factor);
+                                    string s = string.Format("{0}", tickValue);
                                     SizeF size = graphics.MeasureString(s, axisInfo.AxisFont);
                                     float x1 = ax - size.Width / 2;
                                     float x2 = ax + size.Width / 2;
@@ -729,8 +729,8 @@ namespace AlraVio.Support
                         ax = left;
                         bx = (float)(left + width);
                         Color color = colorMinor;
-                        double mod10Factor = Math.Round(y, 8);
-                        if (mod10Factor % axisInfo.GridYMajor == 0) isMajorGridLine = true; else isMajorGridLine = false;
+                        double tickValue = Math.Round(y, 8);
+                        if (tickValue % axisInfo.GridYMajor == 0) isMajorGridLine = true; else isMajorGridLine = false;
                         if (isMajorGridLine) color = colorMajor;
                         if (ay <= top) continue;
                         if (ay >= top + height) continue;
@@ -764,13 +764,13 @@ namespace AlraVio.Support
                                 {
                                     // This reads Axis, not axisInfo. The two are the same only
                                     // when Draw passes this.Axis.
-                                    if (!axisInfo.SuppressShowingYNegativeValues || (Axis.SuppressShowingYNegativeValues == true && mod10Factor >= 0))
+                                    if (!axisInfo.SuppressShowingYNegativeValues || (Axis.SuppressShowingYNegativeValues == true && tickValue >= 0))
                                         using (SolidBrush brush = new SolidBrush(colorTick))
                                         {
                                             // The y tick is easier, it just must be right alignment to left of y0 - Majortick length
                                             float extraTickSpace = 5;
                                             float xOffset = ticklength + extraTickSpace;
-                                            string s = string.Format("{0}", mod10Factor);
+                                            string s = string.Format("{0}", tickValue);
                                             SizeF size = graphics.MeasureString(s, axisInfo.AxisFont);
                                             // The label is right-aligned so it ends just left of
                                             // the tick, offset by the tick length plus 5 pixels.
