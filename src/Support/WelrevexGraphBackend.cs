@@ -663,12 +663,12 @@ namespace AlraVio.Support
                                     float ticklength = axisInfo.MajorTickLength;
 
                                     float extraTickSpace = 5;
-                                    float xOffset = ticklength + extraTickSpace;
+                                    float yOffset = ticklength + extraTickSpace;
                                     string s = string.Format("{0}", tickValue);
                                     SizeF size = graphics.MeasureString(s, axisInfo.AxisFont);
                                     float x1 = ax - size.Width / 2;
                                     float x2 = ax + size.Width / 2;
-                                    float y1 = (float)xTickRect.Top + xOffset;
+                                    float y1 = xTickRect.Top + yOffset;
                                     float y2 = y1 + size.Height;
 
                                     RectangleF layoutRect = RectangleF.FromLTRB(x1, y1, x2, y2);
