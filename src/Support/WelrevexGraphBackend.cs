@@ -575,14 +575,14 @@ namespace AlraVio.Support
                 RectangleF xTickRect = RectangleF.Empty;
                 {
                     double xspan;
-                    double p;
+                    double dataSpan;
 
                     xspan = axisInfo.AxisXSpan;
-                    p = this.seriesInfo.XSpan;
+                    dataSpan = this.seriesInfo.XSpan;
                     float vsize;
                     // This is the visible fraction of the full data span. Below 1, the horizontal
                     // scroll bar is shown and its thumb is sized by this ratio.
-                    vsize = (float)(xspan / p);
+                    vsize = (float)(xspan / dataSpan);
                     if (vsize >= 1)
                     {
                         axisInfo.narrowHScrollBar.Visible = false;
@@ -597,10 +597,10 @@ namespace AlraVio.Support
                         xTickRect = new RectangleF(left, (float)(top + height + axisInfo.narrowHScrollBar.ScrollBarWidth),
                             (float)width, (float)axisInfo.MajorTickLength);
                         axisInfo.narrowHScrollBar.ScrollBarSizeRatio = vsize;
-                        Rectangle rect2 = new Rectangle((int)xTickRect.X, (int)xTickRect.Y - axisInfo.narrowHScrollBar.ScrollBarWidth,
+                        Rectangle rect = new Rectangle((int)xTickRect.X, (int)xTickRect.Y - axisInfo.narrowHScrollBar.ScrollBarWidth,
                             (int)xTickRect.Width, axisInfo.narrowHScrollBar.ScrollBarWidth);
 
-                        axisInfo.narrowHScrollBar.ControlRectangle = rect2;
+                        axisInfo.narrowHScrollBar.ControlRectangle = rect;
                         axisInfo.narrowHScrollBar.Draw(graphics);
 
                     }
@@ -692,11 +692,11 @@ namespace AlraVio.Support
                 RectangleF yTickRect = RectangleF.Empty;
                 {
                     double yspan;
-                    double p;
+                    double dataSpan;
                     yspan = axisInfo.axisY[0].AxisYSpan;
-                    p = this.seriesInfo.YSpan;
+                    dataSpan = this.seriesInfo.YSpan;
                     float vsize;
-                    vsize = (float)(yspan / p);
+                    vsize = (float)(yspan / dataSpan);
                     if (vsize >= 1)
                     {
                         axisInfo.narrowVScrollBar.Visible = false;
