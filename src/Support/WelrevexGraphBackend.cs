@@ -515,7 +515,7 @@ namespace AlraVio.Support
                 // X Labels are the easiest. Just lay them out as drawing strings in the middle.
                 float extraSpaceY = 30;
                 float x1 = (float)left;
-                float y1 = (float)top + (float)height + (float)axisInfo.MajorTickLength + extraSpaceY;
+                float y1 = (float)top + (float)height + axisInfo.MajorTickLength + extraSpaceY;
                 float x2 = x1 + (float)width;
                 float y2 = y1 + sizeStr.Height;
                 RectangleF layoutRect = RectangleF.FromLTRB(x1, y1, x2, y2);
@@ -595,7 +595,7 @@ namespace AlraVio.Support
                     if (axisInfo.narrowHScrollBar.Visible)
                     {
                         xTickRect = new RectangleF(left, (float)(top + height + axisInfo.narrowHScrollBar.ScrollBarWidth),
-                            (float)width, (float)axisInfo.MajorTickLength);
+                            (float)width, axisInfo.MajorTickLength);
                         axisInfo.narrowHScrollBar.ScrollBarSizeRatio = vsize;
                         Rectangle rect = new Rectangle((int)xTickRect.X, (int)xTickRect.Y - axisInfo.narrowHScrollBar.ScrollBarWidth,
                             (int)xTickRect.Width, axisInfo.narrowHScrollBar.ScrollBarWidth);
@@ -606,7 +606,7 @@ namespace AlraVio.Support
                     }
                     else
                     {
-                        xTickRect = new RectangleF(left, (float)(top + height), (float)width, (float)axisInfo.MajorTickLength);
+                        xTickRect = new RectangleF(left, (float)(top + height), (float)width, axisInfo.MajorTickLength);
 
                     }
                 }
@@ -683,7 +683,7 @@ namespace AlraVio.Support
             LooperResult = Math.Floor(startLoop);
             double loopYStart = axisInfo.GridYMinor * LooperResult;
             // The Y grid uses axisY[0] bounds only, the same as the scaling above.
-            endLoop = (double)AxisYMax / axisInfo.GridYMinor;
+            endLoop = AxisYMax / axisInfo.GridYMinor;
             LooperResult = Math.Ceiling(endLoop);
             double loopYEnd = axisInfo.GridYMinor * LooperResult;
             if (axisInfo.DrawAxisYTicks || axisInfo.DrawGrid)
@@ -708,17 +708,17 @@ namespace AlraVio.Support
                     if (axisInfo.narrowVScrollBar.Visible)
                     {
                         yTickRect = new RectangleF(left - axisInfo.MajorTickLength - axisInfo.narrowVScrollBar.ScrollBarWidth + 1, top,
-                             (float)axisInfo.MajorTickLength, (float)height);
+                             axisInfo.MajorTickLength, (float)height);
                         axisInfo.narrowVScrollBar.ScrollBarSizeRatio = vsize;
                         Rectangle rect = new Rectangle((int)yTickRect.X + axisInfo.narrowVScrollBar.ScrollBarWidth, (int)yTickRect.Y,
-                            (int)axisInfo.narrowVScrollBar.ScrollBarWidth, (int)yTickRect.Height);
+                            axisInfo.narrowVScrollBar.ScrollBarWidth, (int)yTickRect.Height);
                         axisInfo.narrowVScrollBar.ClientRectangleF = rect;
                         axisInfo.narrowVScrollBar.Draw(graphics);
                     }
                     else
                     {
-                        yTickRect = new RectangleF(left - (float)axisInfo.MajorTickLength, top,
-                              (float)axisInfo.MajorTickLength, (float)height);
+                        yTickRect = new RectangleF(left - axisInfo.MajorTickLength, top,
+                              axisInfo.MajorTickLength, (float)height);
                     }
 
                     for (double y = loopYStart; y <= loopYEnd; y += axisInfo.GridYMinor)
@@ -751,7 +751,7 @@ namespace AlraVio.Support
                             }
                             ticklength = axisInfo.MinorTickLength;
                             if (isMajorGridLine) ticklength = axisInfo.MajorTickLength;
-                            ax = (float)yTickRect.X + yTickRect.Width - ticklength;
+                            ax = yTickRect.X + yTickRect.Width - ticklength;
                             bx = ax + ticklength;
                             if (axisInfo.DrawAxisYTicks)
                                 using (Pen pen = new Pen(colorTick, 1))
@@ -776,8 +776,8 @@ namespace AlraVio.Support
                                             // the tick, offset by the tick length plus 5 pixels.
                                             float x1 = yTickRect.Right - size.Width - xOffset;
                                             float x2 = (float)left - xOffset;
-                                            float y1 = (float)ay - size.Height / 2;
-                                            float y2 = (float)ay + size.Height / 2;
+                                            float y1 = ay - size.Height / 2;
+                                            float y2 = ay + size.Height / 2;
                                             RectangleF layoutRect = RectangleF.FromLTRB(x1, y1, x2, y2);
                                             graphics.DrawString(s, axisInfo.AxisFont, brush, layoutRect);
                                         }
@@ -803,7 +803,7 @@ namespace AlraVio.Support
             using (Pen pen = new Pen(colorTick, 1))
             {
                 // The frame is drawn last so no grid line covers it.
-                graphics.DrawRectangle(pen, (int)left, (int)top, (int)width, (int)height);
+                graphics.DrawRectangle(pen, left, top, (int)width, (int)height);
 
             }
 
