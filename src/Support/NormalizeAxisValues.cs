@@ -7,7 +7,7 @@ namespace AlraVio.Support
     /// </summary>
     public class NormalizeAxisValues
     {
-        private double MS_MULTIPLIER = 1000;
+        private double RESOLUTION_MULTIPLIER = 1000;
         private NormalizedAxisValues normalizedAxisValues = new NormalizedAxisValues();
 
         public class NormalizedAxisValues
@@ -26,18 +26,18 @@ namespace AlraVio.Support
 
             // Axis values are scaled into resolution units, e.g. a resolution of 0.001 gives a
             // multiplier of 1000. A zero resolution makes this infinite.
-            MS_MULTIPLIER = 1 / resolution;
+            RESOLUTION_MULTIPLIER = 1 / resolution;
 
             // The step is in resolution units, e.g. a span of 10 over 10 divisions at resolution
             // 0.1 gives 1 * 10 = 10.
-            axisStep = (axisSpan / maxNumberOfDivisions) * MS_MULTIPLIER;
+            axisStep = (axisSpan / maxNumberOfDivisions) * RESOLUTION_MULTIPLIER;
 
             // Scale resolution the same way as the axis values
-            RESOLUTION = resolution * MS_MULTIPLIER;
+            RESOLUTION = resolution * RESOLUTION_MULTIPLIER;
             // Five resolutions, scaled like RESOLUTION
             RESOLUTION_Y_MULTIPLY_5 = RESOLUTION * 5;
 
-            trueResolution = RESOLUTION / MS_MULTIPLIER;
+            trueResolution = RESOLUTION / RESOLUTION_MULTIPLIER;
         }
 
         public NormalizedAxisValues CalculateNormals()
@@ -67,7 +67,7 @@ namespace AlraVio.Support
           temp = axisStep / (RESOLUTION_Y_MULTIPLY_5);    /* Normalize: Resolution * 5 */
           // Truncating rounds the step down to whole multiples, e.g. temp 2.4 becomes 2.
           normal = Math.Truncate(temp) * (RESOLUTION_Y_MULTIPLY_5);
-          normalizedAxisValues.axisStepNormalized = normal / MS_MULTIPLIER;      // Resolution
+          normalizedAxisValues.axisStepNormalized = normal / RESOLUTION_MULTIPLIER;      // Resolution
         }
 
         // Normalize axis.Min
