@@ -161,14 +161,14 @@ namespace AlraVio.Support
         // MinX and MaxX rounded outward to multiples of the step, e.g. 3..257 gives 0..260.
         public double AutoAxisXMin()
         {
-            double mi = AutoAxisXDelta();
-            return Math.Floor(this.MinX() / mi) * mi;
+            double step = AutoAxisXDelta();
+            return Math.Floor(this.MinX() / step) * step;
         }
 
         public double AutoAxisXMax()
         {
-            double mi = AutoAxisXDelta();
-            return Math.Ceiling(this.MaxX() / mi) * mi;
+            double step = AutoAxisXDelta();
+            return Math.Ceiling(this.MaxX() / step) * step;
         }
         #endregion
 
