@@ -564,11 +564,11 @@ namespace AlraVio.Support
             // minimum of 3.3 with minor 1 starts at 3, and a maximum of 97.2 ends at 98. A
             // GridXMinor of 0 or less makes the loop below never end.
             double startLoop = AxisXMin / axisInfo.GridXMinor;
-            double LooperResult = Math.Floor(startLoop);
-            double loopStart = axisInfo.GridXMinor * LooperResult;
+            double wholeSteps = Math.Floor(startLoop);
+            double loopStart = axisInfo.GridXMinor * wholeSteps;
             double endLoop = AxisXMax / axisInfo.GridXMinor;
-            LooperResult = Math.Ceiling(endLoop);
-            double loopEnd = axisInfo.GridXMinor * LooperResult;
+            wholeSteps = Math.Ceiling(endLoop);
+            double loopEnd = axisInfo.GridXMinor * wholeSteps;
             bool isMajorGridLine = false;
             if (axisInfo.DrawAxisXTicks || axisInfo.DrawGrid)
             {
@@ -680,12 +680,12 @@ namespace AlraVio.Support
 
             // minorGridline for Y-Axis Calc.
             startLoop = AxisYMin / axisInfo.GridYMinor;
-            LooperResult = Math.Floor(startLoop);
-            double loopYStart = axisInfo.GridYMinor * LooperResult;
+            wholeSteps = Math.Floor(startLoop);
+            double loopYStart = axisInfo.GridYMinor * wholeSteps;
             // The Y grid uses axisY[0] bounds only, the same as the scaling above.
             endLoop = AxisYMax / axisInfo.GridYMinor;
-            LooperResult = Math.Ceiling(endLoop);
-            double loopYEnd = axisInfo.GridYMinor * LooperResult;
+            wholeSteps = Math.Ceiling(endLoop);
+            double loopYEnd = axisInfo.GridYMinor * wholeSteps;
             if (axisInfo.DrawAxisYTicks || axisInfo.DrawGrid)
             {
                 // Y Axis Ticks & Grid vertical.
