@@ -305,18 +305,18 @@ namespace AlraVio.Support
                             //   screen co-ordinate form
                             PointDType LP0 = new PointDType(overlay.LineFromPoint.X, overlay.LineFromPoint.Y);
                             PointDType LP1 = new PointDType(overlay.LineToPoint.X, overlay.LineToPoint.Y);
-                            List<PointDType> lst2 = _CCGraphHelper.ClipLine(LP0, LP1, overlay.ClipRectangle);
-                            if (lst2 == null) continue;
-                            if (lst2.Count < 2) continue;
-                            graphics.DrawLine(pen, lst2[0].ToPointF(), lst2[1].ToPointF());
+                            List<PointDType> clippedLine = _CCGraphHelper.ClipLine(LP0, LP1, overlay.ClipRectangle);
+                            if (clippedLine == null) continue;
+                            if (clippedLine.Count < 2) continue;
+                            graphics.DrawLine(pen, clippedLine[0].ToPointF(), clippedLine[1].ToPointF());
                             if (overlay.Shadow)
                             {
-                                using (Pen pen2 = new Pen(Color.FromArgb(200, 200, 200)))
+                                using (Pen shadowPen = new Pen(Color.FromArgb(200, 200, 200)))
                                 {
                                     // The shadow is offset by -1,-1, then the offset is undone so
                                     // any transform that was set before Draw stays.
                                     graphics.TranslateTransform(-1, -1);
-                                    graphics.DrawLine(pen2, lst2[0].ToPointF(), lst2[1].ToPointF());
+                                    graphics.DrawLine(shadowPen, clippedLine[0].ToPointF(), clippedLine[1].ToPointF());
                                     graphics.TranslateTransform(1, 1);
                                 }
 
@@ -326,10 +326,10 @@ namespace AlraVio.Support
                         {
                             graphics.DrawLine(pen, overlay.LineFromPoint, overlay.LineToPoint);
                             if (overlay.Shadow)
-                                using (Pen pen2 = new Pen(Color.FromArgb(200, 200, 200)))
+                                using (Pen shadowPen = new Pen(Color.FromArgb(200, 200, 200)))
                                 {
                                     graphics.TranslateTransform(-1, -1);
-                                    graphics.DrawLine(pen2, overlay.LineFromPoint, overlay.LineToPoint);
+                                    graphics.DrawLine(shadowPen, overlay.LineFromPoint, overlay.LineToPoint);
                                     graphics.TranslateTransform(1, 1);
                                 }
 
@@ -422,8 +422,8 @@ namespace AlraVio.Support
                     if (!series.Data[i + 1].IsRenderedVisible) FindEdgeCulledOut(series.Data[i + 1], graphRect);
                     // This is the same clip the overlays use, against the plot rectangle. A null
                     // result means the segment lies fully outside.
-                    List<PointDType> lst2 = _CCGraphHelper.ClipLine(pt1, pt2, graphRect);
-                    if (lst2 == null) continue;
+                    List<PointDType> clippedLine = _CCGraphHelper.ClipLine(pt1, pt2, graphRect);
+                    if (clippedLine == null) continue;
 
                     switch (series.linePattern)
                     {
@@ -448,7 +448,7 @@ namespace AlraVio.Support
                     // rest of the series.
                     try
                     {
-                        graphics.DrawLine(pen, lst2[0].ToPointF(), lst2[1].ToPointF());
+                        graphics.DrawLine(pen, clippedLine[0].ToPointF(), clippedLine[1].ToPointF());
                     }
                     catch (Exception)
                     {
@@ -515,7 +515,7 @@ namespace AlraVio.Support
                 // X Labels are the easiest. Just lay them out as drawing strings in the middle.
                 float extraSpaceY = 30;
                 float x1 = (float)left;
-                float y1 = (float)top + (float)height + (float)axisInfo.MajorTickLength + extraSpaceY;
+                float y1 = (float)top + (float)height + axisInfo.MajorTickLength + extraSpaceY;
                 float x2 = x1 + (float)width;
                 float y2 = y1 + sizeStr.Height;
                 RectangleF layoutRect = RectangleF.FromLTRB(x1, y1, x2, y2);
@@ -564,25 +564,25 @@ namespace AlraVio.Support
             // minimum of 3.3 with minor 1 starts at 3, and a maximum of 97.2 ends at 98. A
             // GridXMinor of 0 or less makes the loop below never end.
             double startLoop = AxisXMin / axisInfo.GridXMinor;
-            double LooperResult = Math.Floor(startLoop);
-            double loopStart = axisInfo.GridXMinor * LooperResult;
+            double wholeSteps = Math.Floor(startLoop);
+            double loopStart = axisInfo.GridXMinor * wholeSteps;
             double endLoop = AxisXMax / axisInfo.GridXMinor;
-            LooperResult = Math.Ceiling(endLoop);
-            double loopEnd = axisInfo.GridXMinor * LooperResult;
+            wholeSteps = Math.Ceiling(endLoop);
+            double loopEnd = axisInfo.GridXMinor * wholeSteps;
             bool isMajorGridLine = false;
             if (axisInfo.DrawAxisXTicks || axisInfo.DrawGrid)
             {
                 RectangleF xTickRect = RectangleF.Empty;
                 {
                     double xspan;
-                    double p;
+                    double dataSpan;
 
                     xspan = axisInfo.AxisXSpan;
-                    p = this.seriesInfo.XSpan;
+                    dataSpan = this.seriesInfo.XSpan;
                     float vsize;
                     // This is the visible fraction of the full data span. Below 1, the horizontal
                     // scroll bar is shown and its thumb is sized by this ratio.
-                    vsize = (float)(xspan / p);
+                    vsize = (float)(xspan / dataSpan);
                     if (vsize >= 1)
                     {
                         axisInfo.narrowHScrollBar.Visible = false;
@@ -595,28 +595,28 @@ namespace AlraVio.Support
                     if (axisInfo.narrowHScrollBar.Visible)
                     {
                         xTickRect = new RectangleF(left, (float)(top + height + axisInfo.narrowHScrollBar.ScrollBarWidth),
-                            (float)width, (float)axisInfo.MajorTickLength);
+                            (float)width, axisInfo.MajorTickLength);
                         axisInfo.narrowHScrollBar.ScrollBarSizeRatio = vsize;
-                        Rectangle rect2 = new Rectangle((int)xTickRect.X, (int)xTickRect.Y - axisInfo.narrowHScrollBar.ScrollBarWidth,
+                        Rectangle rect = new Rectangle((int)xTickRect.X, (int)xTickRect.Y - axisInfo.narrowHScrollBar.ScrollBarWidth,
                             (int)xTickRect.Width, axisInfo.narrowHScrollBar.ScrollBarWidth);
 
-                        axisInfo.narrowHScrollBar.ControlRectangle = rect2;
+                        axisInfo.narrowHScrollBar.ControlRectangle = rect;
                         axisInfo.narrowHScrollBar.Draw(graphics);
 
                     }
                     else
                     {
-                        xTickRect = new RectangleF(left, (float)(top + height), (float)width, (float)axisInfo.MajorTickLength);
+                        xTickRect = new RectangleF(left, (float)(top + height), (float)width, axisInfo.MajorTickLength);
 
                     }
                 }
 
-                double gridXMin = axisInfo.GridXMinor;
-                double gridXMaj = axisInfo.GridXMajor;
+                double gridXMinor = axisInfo.GridXMinor;
+                double gridXMajor = axisInfo.GridXMajor;
 
                 // Adding the step drifts x slightly from exact multiples. The rounding below
                 // removes this drift for the major-line test.
-                for (double x = loopStart; x <= loopEnd; x += gridXMin)
+                for (double x = loopStart; x <= loopEnd; x += gridXMinor)
                 {
                     float ax, ay, bx, by;
                     ax = bx = (float)((x - AxisXMin) * kx) + left;
@@ -626,8 +626,8 @@ namespace AlraVio.Support
                     // Rounding to 8 places removes the accumulated error, for example 4.9999999998
                     // becomes 5, so the modulo test can detect a major line. It is also the text
                     // printed for the tick.
-                    double mod10Factor = Math.Round(x, 8);
-                    if (mod10Factor % gridXMaj == 0) isMajorGridLine = true; else isMajorGridLine = false;
+                    double tickValue = Math.Round(x, 8);
+                    if (tickValue % gridXMajor == 0) isMajorGridLine = true; else isMajorGridLine = false;
                     if (isMajorGridLine) color = colorMajor;
                     // Lines on or beyond the frame are skipped so they do not cover the border.
                     if (ax <= left) continue;
@@ -656,19 +656,19 @@ namespace AlraVio.Support
                     if (isMajorGridLine)
                     {
                         if (axisInfo.DrawXTickLabels)
-                            if (!axisInfo.SuppressShowingXNegativeValues || (axisInfo.SuppressShowingXNegativeValues && mod10Factor >= 0))
+                            if (!axisInfo.SuppressShowingXNegativeValues || (axisInfo.SuppressShowingXNegativeValues && tickValue >= 0))
                                 using (SolidBrush brush = new SolidBrush(colorTick))
                                 {
                                     // The x tick label is centered below the tick.
                                     float ticklength = axisInfo.MajorTickLength;
 
                                     float extraTickSpace = 5;
-                                    float xOffset = ticklength + extraTickSpace;
-                                    string s = string.Format("{0}", mod10Factor);
+                                    float yOffset = ticklength + extraTickSpace;
+                                    string s = string.Format("{0}", tickValue);
                                     SizeF size = graphics.MeasureString(s, axisInfo.AxisFont);
                                     float x1 = ax - size.Width / 2;
                                     float x2 = ax + size.Width / 2;
-                                    float y1 = (float)xTickRect.Top + xOffset;
+                                    float y1 = xTickRect.Top + yOffset;
                                     float y2 = y1 + size.Height;
 
                                     RectangleF layoutRect = RectangleF.FromLTRB(x1, y1, x2, y2);
@@ -680,23 +680,23 @@ namespace AlraVio.Support
 
             // minorGridline for Y-Axis Calc.
             startLoop = AxisYMin / axisInfo.GridYMinor;
-            LooperResult = Math.Floor(startLoop);
-            double loopYStart = axisInfo.GridYMinor * LooperResult;
+            wholeSteps = Math.Floor(startLoop);
+            double loopYStart = axisInfo.GridYMinor * wholeSteps;
             // The Y grid uses axisY[0] bounds only, the same as the scaling above.
-            endLoop = (double)AxisYMax / axisInfo.GridYMinor;
-            LooperResult = Math.Ceiling(endLoop);
-            double loopYEnd = axisInfo.GridYMinor * LooperResult;
+            endLoop = AxisYMax / axisInfo.GridYMinor;
+            wholeSteps = Math.Ceiling(endLoop);
+            double loopYEnd = axisInfo.GridYMinor * wholeSteps;
             if (axisInfo.DrawAxisYTicks || axisInfo.DrawGrid)
             {
                 // Y Axis Ticks & Grid vertical.
                 RectangleF yTickRect = RectangleF.Empty;
                 {
                     double yspan;
-                    double p;
+                    double dataSpan;
                     yspan = axisInfo.axisY[0].AxisYSpan;
-                    p = this.seriesInfo.YSpan;
+                    dataSpan = this.seriesInfo.YSpan;
                     float vsize;
-                    vsize = (float)(yspan / p);
+                    vsize = (float)(yspan / dataSpan);
                     if (vsize >= 1)
                     {
                         axisInfo.narrowVScrollBar.Visible = false;
@@ -708,17 +708,17 @@ namespace AlraVio.Support
                     if (axisInfo.narrowVScrollBar.Visible)
                     {
                         yTickRect = new RectangleF(left - axisInfo.MajorTickLength - axisInfo.narrowVScrollBar.ScrollBarWidth + 1, top,
-                             (float)axisInfo.MajorTickLength, (float)height);
+                             axisInfo.MajorTickLength, (float)height);
                         axisInfo.narrowVScrollBar.ScrollBarSizeRatio = vsize;
                         Rectangle rect = new Rectangle((int)yTickRect.X + axisInfo.narrowVScrollBar.ScrollBarWidth, (int)yTickRect.Y,
-                            (int)axisInfo.narrowVScrollBar.ScrollBarWidth, (int)yTickRect.Height);
+                            axisInfo.narrowVScrollBar.ScrollBarWidth, (int)yTickRect.Height);
                         axisInfo.narrowVScrollBar.ClientRectangleF = rect;
                         axisInfo.narrowVScrollBar.Draw(graphics);
                     }
                     else
                     {
-                        yTickRect = new RectangleF(left - (float)axisInfo.MajorTickLength, top,
-                              (float)axisInfo.MajorTickLength, (float)height);
+                        yTickRect = new RectangleF(left - axisInfo.MajorTickLength, top,
+                              axisInfo.MajorTickLength, (float)height);
                     }
 
                     for (double y = loopYStart; y <= loopYEnd; y += axisInfo.GridYMinor)
@@ -729,8 +729,8 @@ namespace AlraVio.Support
                         ax = left;
                         bx = (float)(left + width);
                         Color color = colorMinor;
-                        double mod10Factor = Math.Round(y, 8);
-                        if (mod10Factor % axisInfo.GridYMajor == 0) isMajorGridLine = true; else isMajorGridLine = false;
+                        double tickValue = Math.Round(y, 8);
+                        if (tickValue % axisInfo.GridYMajor == 0) isMajorGridLine = true; else isMajorGridLine = false;
                         if (isMajorGridLine) color = colorMajor;
                         if (ay <= top) continue;
                         if (ay >= top + height) continue;
@@ -751,7 +751,7 @@ namespace AlraVio.Support
                             }
                             ticklength = axisInfo.MinorTickLength;
                             if (isMajorGridLine) ticklength = axisInfo.MajorTickLength;
-                            ax = (float)yTickRect.X + yTickRect.Width - ticklength;
+                            ax = yTickRect.X + yTickRect.Width - ticklength;
                             bx = ax + ticklength;
                             if (axisInfo.DrawAxisYTicks)
                                 using (Pen pen = new Pen(colorTick, 1))
@@ -764,20 +764,20 @@ namespace AlraVio.Support
                                 {
                                     // This reads Axis, not axisInfo. The two are the same only
                                     // when Draw passes this.Axis.
-                                    if (!axisInfo.SuppressShowingYNegativeValues || (Axis.SuppressShowingYNegativeValues == true && mod10Factor >= 0))
+                                    if (!axisInfo.SuppressShowingYNegativeValues || (Axis.SuppressShowingYNegativeValues == true && tickValue >= 0))
                                         using (SolidBrush brush = new SolidBrush(colorTick))
                                         {
                                             // The y tick is easier, it just must be right alignment to left of y0 - Majortick length
                                             float extraTickSpace = 5;
                                             float xOffset = ticklength + extraTickSpace;
-                                            string s = string.Format("{0}", mod10Factor);
+                                            string s = string.Format("{0}", tickValue);
                                             SizeF size = graphics.MeasureString(s, axisInfo.AxisFont);
                                             // The label is right-aligned so it ends just left of
                                             // the tick, offset by the tick length plus 5 pixels.
                                             float x1 = yTickRect.Right - size.Width - xOffset;
                                             float x2 = (float)left - xOffset;
-                                            float y1 = (float)ay - size.Height / 2;
-                                            float y2 = (float)ay + size.Height / 2;
+                                            float y1 = ay - size.Height / 2;
+                                            float y2 = ay + size.Height / 2;
                                             RectangleF layoutRect = RectangleF.FromLTRB(x1, y1, x2, y2);
                                             graphics.DrawString(s, axisInfo.AxisFont, brush, layoutRect);
                                         }
@@ -803,7 +803,7 @@ namespace AlraVio.Support
             using (Pen pen = new Pen(colorTick, 1))
             {
                 // The frame is drawn last so no grid line covers it.
-                graphics.DrawRectangle(pen, (int)left, (int)top, (int)width, (int)height);
+                graphics.DrawRectangle(pen, left, top, (int)width, (int)height);
 
             }
 
