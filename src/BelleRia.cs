@@ -1077,7 +1077,7 @@ namespace AlraVio
 		
             // A float accumulator, so with fractional increments rounding can drop or add the last
             // tick at Maximum.
-            for (float slotCount = Minimum; slotCount <= Maximum; slotCount += minorTickInc)
+            for (float tickValue = Minimum; tickValue <= Maximum; tickValue += minorTickInc)
 		    {
 			    //Draw Scale for control
 			    string sample = "1234";				// Number to calculate text size
@@ -1105,10 +1105,10 @@ namespace AlraVio
                 // Major ticks and labels appear only where the value is an exact multiple of
                 // majorTickModulos. Example: a minimum of 10 with modulos 20 labels 20, 40, 60 and
                 // so on, but not 10. Float drift from fractional increments can miss multiples.
-                if ( (slotCount % majorTickModulos == 0.0f) )
+                if ( (tickValue % majorTickModulos == 0.0f) )
 		        {
 			        // Draw text
-			        string s = slotCount.ToString();
+			        string s = tickValue.ToString();
 
 			        using (SolidBrush textBrush = new SolidBrush(Color.FromArgb(100, 100, 100)))
 			        {
