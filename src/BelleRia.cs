@@ -1016,20 +1016,18 @@ namespace AlraVio
 			    GraphicsPath slotPath = new GraphicsPath();
 			    slotPath.StartFigure();
 			
-			    // val is negative, so the rectangle is centred on the pivot with a radius of
-			    // |val|. The band sits above the text height and inset, matching the tick radius.
-			    int val = (int)(-boundaries.Height + sampleTextSize.Height + bandInner + inset);
+			    // corner is negative, so the rectangle is centred on the pivot with a radius of
+			    // |corner|. The band sits above the text height and inset, matching the tick radius.
+			    int corner = (int)(-boundaries.Height + sampleTextSize.Height + bandInner + inset);
 			
-			    int round = val;
-
-			    Rectangle rrr = new Rectangle(val, round, Math.Abs(val * 2), Math.Abs(round * 2)); 		
-			    rrr.Inflate(bandInner, bandInner);	//rectangle inflation to make band with specifed inner and outer rectangular arcs
+			    Rectangle bandRect = new Rectangle(corner, corner, Math.Abs(corner * 2), Math.Abs(corner * 2)); 		
+			    bandRect.Inflate(bandInner, bandInner);	//rectangle inflation to make band with specifed inner and outer rectangular arcs
 			    // The outer arc runs clockwise from 210 degrees (60 degrees left of straight up)
 			    // and the inner arc runs back, which closes one sector. Inflating and then
-			    // deflating returns rrr to its original radius.
-			    slotPath.AddArc(rrr.X, rrr.Y, rrr.Width, rrr.Height, 210, sweepAngle); //rotation and size (arc here is on top)
-			    rrr.Inflate(-bandInner, -bandInner);
-			    slotPath.AddArc(rrr.X, rrr.Y, rrr.Width, rrr.Height, 210 + sweepAngle, -sweepAngle); //rotation and size (arc here is on top)			
+			    // deflating returns bandRect to its original radius.
+			    slotPath.AddArc(bandRect.X, bandRect.Y, bandRect.Width, bandRect.Height, 210, sweepAngle); //rotation and size (arc here is on top)
+			    bandRect.Inflate(-bandInner, -bandInner);
+			    slotPath.AddArc(bandRect.X, bandRect.Y, bandRect.Width, bandRect.Height, 210 + sweepAngle, -sweepAngle); //rotation and size (arc here is on top)			
 			    slotPath.CloseFigure();		
             
                 bool enabled = colorSlots.IsEnabled(i);
