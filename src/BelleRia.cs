@@ -723,33 +723,33 @@ namespace AlraVio
 		    path.CloseFigure();
 
 			// Shadow
-		    using (SolidBrush sb1 = new SolidBrush(Color.FromArgb(150, 150, 150)))
+		    using (SolidBrush shadowBrush = new SolidBrush(Color.FromArgb(150, 150, 150)))
 		    {
 			    // The shadow is drawn twice, offset 2 and then 3 pixels left. The +3 translate
 			    // afterwards brings the origin back to the pivot before the needle itself is
 			    // drawn.
 			    graphics.TranslateTransform(-2, 0);
-			    graphics.FillPath(sb1, path);
+			    graphics.FillPath(shadowBrush, path);
 
 			    graphics.TranslateTransform(-1, 0);
-			    graphics.FillPath(sb1, path);
+			    graphics.FillPath(shadowBrush, path);
 		    }
 		    graphics.TranslateTransform(3, 0);
 
 		    // Needle Color
 		    Rectangle rect = new Rectangle(-7, -7, 14, 14);
-		    using (SolidBrush sb2 = new SolidBrush(Color.FromArgb(20, 20, 20)))
+		    using (SolidBrush needleBrush = new SolidBrush(Color.FromArgb(20, 20, 20)))
 		    {
-			    graphics.FillPath(sb2, path);
-			    graphics.FillEllipse(sb2, rect);
+			    graphics.FillPath(needleBrush, path);
+			    graphics.FillEllipse(needleBrush, rect);
 		    }
 		    path.Dispose();
 
 		    // Center Circle
-		    Rectangle rect2 = new Rectangle(-3, -3, 6, 6);
-		    using (SolidBrush sb3 = new SolidBrush(Color.FromArgb(50, 50, 50)))
+		    Rectangle centerRect = new Rectangle(-3, -3, 6, 6);
+		    using (SolidBrush centerBrush = new SolidBrush(Color.FromArgb(50, 50, 50)))
 		    {
-			    graphics.FillEllipse(sb3, rect2);
+			    graphics.FillEllipse(centerBrush, centerRect);
 		    }
 
 		    // Resets the transform so nothing drawn after this is rotated.
