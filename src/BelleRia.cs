@@ -762,10 +762,8 @@ namespace AlraVio
 		    Color SERIES_1_COLOR = Color.FromArgb(255, 255, 255);
 		    Color SERIES_2_COLOR = Color.FromArgb(240, 240, 240);
 
-		    Color val1 = SERIES_1_COLOR;
-		    Color val2 = SERIES_2_COLOR;
-		    Color colorUpper = val1;
-		    Color colorLower = val2;
+		    Color colorUpper = SERIES_1_COLOR;
+		    Color colorLower = SERIES_2_COLOR;
 
 		    // create a 3D box with a focus state outline
 		    int diam = 5;
