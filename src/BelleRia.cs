@@ -1060,10 +1060,10 @@ namespace AlraVio
 	    private void DrawScaleGraphics(Graphics graphics, Rectangle boundaries)
 	    {
 		    int inset = boundaries.Height / 20;
-		    float bandInner1 = boundaries.Height / 25;		//determines band of inner slots 
-		    float bandOuter1 = bandInner1/(2.5f);					//less accurate for larger than 150 since resting point is relative to size
+		    float bandInner = boundaries.Height / 25;		//determines band of inner slots 
+		    float bandOuter = bandInner/(2.5f);					//less accurate for larger than 150 since resting point is relative to size
 
-		    float lineHeightOuter = bandInner1 - bandOuter1;
+		    float lineHeightOuter = bandInner - bandOuter;
 
 		    // drawing lines requires a 120 degree arc
 		    // angle between line
@@ -1094,7 +1094,7 @@ namespace AlraVio
 				        graphics.DrawLine(minorTickPen, 0,
 						        -boundaries.Height + sampleTextSize.Height + lineHeightOuter + inset,	
 						        0,
-						        -boundaries.Height + sampleTextSize.Height + lineHeightOuter + bandOuter1 + inset);
+						        -boundaries.Height + sampleTextSize.Height + lineHeightOuter + bandOuter + inset);
 			        }
                 }
 
@@ -1129,7 +1129,7 @@ namespace AlraVio
 					        graphics.DrawLine(majorTickPen, 0,
 								        -boundaries.Height + sampleTextSize.Height + inset,	
 								        0,
-								        -boundaries.Height + sampleTextSize.Height + bandInner1 + inset);
+								        -boundaries.Height + sampleTextSize.Height + bandInner + inset);
 				        }
 			        }
 
