@@ -434,8 +434,8 @@ namespace AlraVio
 		    public void Interpolate(int indexStart, int indexEnd, System.Drawing.Color colorStart, System.Drawing.Color colorEnd)
             {
 	            //  start at 0
-	            float	start = (float)0.0;
-	            float	colorStep = (float)1.0 / (1 + indexEnd - indexStart);
+	            float	start = 0f;
+	            float	colorStep = 1f / (1 + indexEnd - indexStart);
 	      
 	            double	h1, s1, v1;
 	            ColorToHSV(colorStart, out h1, out s1, out v1);		
@@ -687,8 +687,8 @@ namespace AlraVio
 	    {
 		    float offSet = MIN_GRAPH_ANGLE;
 
-		    float range = (float)Maximum - (float)Minimum;
-		    float ratio = (handPosition - (float)Minimum) / range;
+		    float range = Maximum - Minimum;
+		    float ratio = (handPosition - Minimum) / range;
 		    offSet = ratio * (MAX_GRAPH_ANGLE - MIN_GRAPH_ANGLE) + MIN_GRAPH_ANGLE;
 		
 		    // Clamping keeps an animated overshoot past Minimum or Maximum from drawing the needle
@@ -1067,7 +1067,7 @@ namespace AlraVio
 
 		    // drawing lines requires a 120 degree arc
 		    // angle between line
-            float lineStep = ((float)(MAX_GRAPH_ANGLE - MIN_GRAPH_ANGLE) / (((Maximum - Minimum) / minorTickInc)));
+            float lineStep = ((MAX_GRAPH_ANGLE - MIN_GRAPH_ANGLE) / (((Maximum - Minimum) / minorTickInc)));
 
             float lineAngle = MIN_GRAPH_ANGLE;
 		
