@@ -685,20 +685,20 @@ namespace AlraVio
 	    /// </summary>
 	    float CalculateNeedleAngle(float handPosition)
 	    {
-		    float offSet = MIN_GRAPH_ANGLE;
+		    float angle = MIN_GRAPH_ANGLE;
 
 		    float range = Maximum - Minimum;
 		    float ratio = (handPosition - Minimum) / range;
-		    offSet = ratio * (MAX_GRAPH_ANGLE - MIN_GRAPH_ANGLE) + MIN_GRAPH_ANGLE;
+		    angle = ratio * (MAX_GRAPH_ANGLE - MIN_GRAPH_ANGLE) + MIN_GRAPH_ANGLE;
 		
 		    // Clamping keeps an animated overshoot past Minimum or Maximum from drawing the needle
 		    // beyond the scale ends.
-		    if (offSet < MIN_GRAPH_ANGLE)
-			    offSet = MIN_GRAPH_ANGLE;
-		    if (offSet > MAX_GRAPH_ANGLE)
-			    offSet = MAX_GRAPH_ANGLE;
+		    if (angle < MIN_GRAPH_ANGLE)
+			    angle = MIN_GRAPH_ANGLE;
+		    if (angle > MAX_GRAPH_ANGLE)
+			    angle = MAX_GRAPH_ANGLE;
 
-		    return offSet;
+		    return angle;
 	    }
 
 	    protected void DrawNeedle(Graphics graphics, Color needleColor)
