@@ -434,8 +434,8 @@ namespace AlraVio
 		    public void Interpolate(int indexStart, int indexEnd, System.Drawing.Color colorStart, System.Drawing.Color colorEnd)
             {
 	            //  start at 0
-	            float	start = (float)0.0;
-	            float	colorStep = (float)1.0 / (1 + indexEnd - indexStart);
+	            float	start = 0f;
+	            float	colorStep = 1f / (1 + indexEnd - indexStart);
 	      
 	            double	h1, s1, v1;
 	            ColorToHSV(colorStart, out h1, out s1, out v1);		
@@ -685,20 +685,20 @@ namespace AlraVio
 	    /// </summary>
 	    float CalculateNeedleAngle(float handPosition)
 	    {
-		    float offSet = MIN_GRAPH_ANGLE;
+		    float angle = MIN_GRAPH_ANGLE;
 
-		    float range = (float)Maximum - (float)Minimum;
-		    float ratio = (handPosition - (float)Minimum) / range;
-		    offSet = ratio * (MAX_GRAPH_ANGLE - MIN_GRAPH_ANGLE) + MIN_GRAPH_ANGLE;
+		    float range = Maximum - Minimum;
+		    float ratio = (handPosition - Minimum) / range;
+		    angle = ratio * (MAX_GRAPH_ANGLE - MIN_GRAPH_ANGLE) + MIN_GRAPH_ANGLE;
 		
 		    // Clamping keeps an animated overshoot past Minimum or Maximum from drawing the needle
 		    // beyond the scale ends.
-		    if (offSet < MIN_GRAPH_ANGLE)
-			    offSet = MIN_GRAPH_ANGLE;
-		    if (offSet > MAX_GRAPH_ANGLE)
-			    offSet = MAX_GRAPH_ANGLE;
+		    if (angle < MIN_GRAPH_ANGLE)
+			    angle = MIN_GRAPH_ANGLE;
+		    if (angle > MAX_GRAPH_ANGLE)
+			    angle = MAX_GRAPH_ANGLE;
 
-		    return offSet;
+		    return angle;
 	    }
 
 	    protected void DrawNeedle(Graphics graphics, Color needleColor)
@@ -723,33 +723,33 @@ namespace AlraVio
 		    path.CloseFigure();
 
 			// Shadow
-		    using (SolidBrush sb1 = new SolidBrush(Color.FromArgb(150, 150, 150)))
+		    using (SolidBrush shadowBrush = new SolidBrush(Color.FromArgb(150, 150, 150)))
 		    {
 			    // The shadow is drawn twice, offset 2 and then 3 pixels left. The +3 translate
 			    // afterwards brings the origin back to the pivot before the needle itself is
 			    // drawn.
 			    graphics.TranslateTransform(-2, 0);
-			    graphics.FillPath(sb1, path);
+			    graphics.FillPath(shadowBrush, path);
 
 			    graphics.TranslateTransform(-1, 0);
-			    graphics.FillPath(sb1, path);
+			    graphics.FillPath(shadowBrush, path);
 		    }
 		    graphics.TranslateTransform(3, 0);
 
 		    // Needle Color
 		    Rectangle rect = new Rectangle(-7, -7, 14, 14);
-		    using (SolidBrush sb2 = new SolidBrush(Color.FromArgb(20, 20, 20)))
+		    using (SolidBrush needleBrush = new SolidBrush(Color.FromArgb(20, 20, 20)))
 		    {
-			    graphics.FillPath(sb2, path);
-			    graphics.FillEllipse(sb2, rect);
+			    graphics.FillPath(needleBrush, path);
+			    graphics.FillEllipse(needleBrush, rect);
 		    }
 		    path.Dispose();
 
 		    // Center Circle
-		    Rectangle rect2 = new Rectangle(-3, -3, 6, 6);
-		    using (SolidBrush sb3 = new SolidBrush(Color.FromArgb(50, 50, 50)))
+		    Rectangle centerRect = new Rectangle(-3, -3, 6, 6);
+		    using (SolidBrush centerBrush = new SolidBrush(Color.FromArgb(50, 50, 50)))
 		    {
-			    graphics.FillEllipse(sb3, rect2);
+			    graphics.FillEllipse(centerBrush, centerRect);
 		    }
 
 		    // Resets the transform so nothing drawn after this is rotated.
@@ -762,10 +762,8 @@ namespace AlraVio
 		    Color SERIES_1_COLOR = Color.FromArgb(255, 255, 255);
 		    Color SERIES_2_COLOR = Color.FromArgb(240, 240, 240);
 
-		    Color val1 = SERIES_1_COLOR;
-		    Color val2 = SERIES_2_COLOR;
-		    Color colorUpper = val1;
-		    Color colorLower = val2;
+		    Color colorUpper = SERIES_1_COLOR;
+		    Color colorLower = SERIES_2_COLOR;
 
 		    // create a 3D box with a focus state outline
 		    int diam = 5;
@@ -1016,20 +1014,18 @@ namespace AlraVio
 			    GraphicsPath slotPath = new GraphicsPath();
 			    slotPath.StartFigure();
 			
-			    // val is negative, so the rectangle is centred on the pivot with a radius of
-			    // |val|. The band sits above the text height and inset, matching the tick radius.
-			    int val = (int)(-boundaries.Height + sampleTextSize.Height + bandInner + inset);
+			    // corner is negative, so the rectangle is centred on the pivot with a radius of
+			    // |corner|. The band sits above the text height and inset, matching the tick radius.
+			    int corner = (int)(-boundaries.Height + sampleTextSize.Height + bandInner + inset);
 			
-			    int round = val;
-
-			    Rectangle rrr = new Rectangle(val, round, Math.Abs(val * 2), Math.Abs(round * 2)); 		
-			    rrr.Inflate(bandInner, bandInner);	//rectangle inflation to make band with specifed inner and outer rectangular arcs
+			    Rectangle bandRect = new Rectangle(corner, corner, Math.Abs(corner * 2), Math.Abs(corner * 2)); 		
+			    bandRect.Inflate(bandInner, bandInner);	//rectangle inflation to make band with specifed inner and outer rectangular arcs
 			    // The outer arc runs clockwise from 210 degrees (60 degrees left of straight up)
 			    // and the inner arc runs back, which closes one sector. Inflating and then
-			    // deflating returns rrr to its original radius.
-			    slotPath.AddArc(rrr.X, rrr.Y, rrr.Width, rrr.Height, 210, sweepAngle); //rotation and size (arc here is on top)
-			    rrr.Inflate(-bandInner, -bandInner);
-			    slotPath.AddArc(rrr.X, rrr.Y, rrr.Width, rrr.Height, 210 + sweepAngle, -sweepAngle); //rotation and size (arc here is on top)			
+			    // deflating returns bandRect to its original radius.
+			    slotPath.AddArc(bandRect.X, bandRect.Y, bandRect.Width, bandRect.Height, 210, sweepAngle); //rotation and size (arc here is on top)
+			    bandRect.Inflate(-bandInner, -bandInner);
+			    slotPath.AddArc(bandRect.X, bandRect.Y, bandRect.Width, bandRect.Height, 210 + sweepAngle, -sweepAngle); //rotation and size (arc here is on top)			
 			    slotPath.CloseFigure();		
             
                 bool enabled = colorSlots.IsEnabled(i);
@@ -1064,20 +1060,20 @@ namespace AlraVio
 	    private void DrawScaleGraphics(Graphics graphics, Rectangle boundaries)
 	    {
 		    int inset = boundaries.Height / 20;
-		    float bandInner1 = boundaries.Height / 25;		//determines band of inner slots 
-		    float bandOuter1 = bandInner1/(2.5f);					//less accurate for larger than 150 since resting point is relative to size
+		    float bandInner = boundaries.Height / 25;		//determines band of inner slots 
+		    float bandOuter = bandInner/(2.5f);					//less accurate for larger than 150 since resting point is relative to size
 
-		    float lineHeightOuter = bandInner1 - bandOuter1;
+		    float lineHeightOuter = bandInner - bandOuter;
 
 		    // drawing lines requires a 120 degree arc
 		    // angle between line
-            float lineStep = ((float)(MAX_GRAPH_ANGLE - MIN_GRAPH_ANGLE) / (((Maximum - Minimum) / minorTickInc)));
+            float lineStep = ((MAX_GRAPH_ANGLE - MIN_GRAPH_ANGLE) / (((Maximum - Minimum) / minorTickInc)));
 
             float lineAngle = MIN_GRAPH_ANGLE;
 		
             // A float accumulator, so with fractional increments rounding can drop or add the last
             // tick at Maximum.
-            for (float slotCount = Minimum; slotCount <= Maximum; slotCount += minorTickInc)
+            for (float tickValue = Minimum; tickValue <= Maximum; tickValue += minorTickInc)
 		    {
 			    //Draw Scale for control
 			    string sample = "1234";				// Number to calculate text size
@@ -1098,17 +1094,17 @@ namespace AlraVio
 				        graphics.DrawLine(minorTickPen, 0,
 						        -boundaries.Height + sampleTextSize.Height + lineHeightOuter + inset,	
 						        0,
-						        -boundaries.Height + sampleTextSize.Height + lineHeightOuter + bandOuter1 + inset);
+						        -boundaries.Height + sampleTextSize.Height + lineHeightOuter + bandOuter + inset);
 			        }
                 }
 
                 // Major ticks and labels appear only where the value is an exact multiple of
                 // majorTickModulos. Example: a minimum of 10 with modulos 20 labels 20, 40, 60 and
                 // so on, but not 10. Float drift from fractional increments can miss multiples.
-                if ( (slotCount % majorTickModulos == 0.0f) )
+                if ( (tickValue % majorTickModulos == 0.0f) )
 		        {
 			        // Draw text
-			        string s = slotCount.ToString();
+			        string s = tickValue.ToString();
 
 			        using (SolidBrush textBrush = new SolidBrush(Color.FromArgb(100, 100, 100)))
 			        {
@@ -1133,7 +1129,7 @@ namespace AlraVio
 					        graphics.DrawLine(majorTickPen, 0,
 								        -boundaries.Height + sampleTextSize.Height + inset,	
 								        0,
-								        -boundaries.Height + sampleTextSize.Height + bandInner1 + inset);
+								        -boundaries.Height + sampleTextSize.Height + bandInner + inset);
 				        }
 			        }
 
