@@ -48,7 +48,7 @@ namespace AlraVio
 
       private Label label1;
 
-      private WelrevexListCheckBox disableSplashScreenCb;
+      private WelrevexListCheckBox garveRa1;
 
       private System.Windows.Forms.PictureBox applicationIconPb;
 
@@ -191,10 +191,10 @@ namespace AlraVio
       [Description("Checked")]
       public Boolean Checked
       {
-         get { return this.disableSplashScreenCb.Checked; }
+         get { return this.garveRa1.Checked; }
          set
          {
-            this.disableSplashScreenCb.Checked = value;
+            this.garveRa1.Checked = value;
             Invalidate();
          }
       }
@@ -231,7 +231,7 @@ namespace AlraVio
          }
       }
 
-      private void disableSplashScreenCb_Click(object sender, EventArgs e)
+      private void garveRa1_Click(object sender, EventArgs e)
       {
          if (DisableSplashScreenClicked != null)
          {
@@ -265,7 +265,7 @@ namespace AlraVio
          this.label1 = new System.Windows.Forms.Label();
          this.applicationIconPb = new System.Windows.Forms.PictureBox();
          this.allRightsReservedStringLbl = new System.Windows.Forms.Label();
-         this.disableSplashScreenCb = new AlraVio.WelrevexListCheckBox();
+         this.garveRa1 = new AlraVio.WelrevexListCheckBox();
          ((System.ComponentModel.ISupportInitialize)(this.applicationIconPb)).BeginInit();
          this.SuspendLayout();
          // 
@@ -397,18 +397,18 @@ namespace AlraVio
          this.allRightsReservedStringLbl.TabIndex = 21;
          this.allRightsReservedStringLbl.Text = "All rights reserved.";
          // 
-         // disableSplashScreenCb
+         // garveRa1
          // 
-         this.disableSplashScreenCb.AutoSize = true;
-         this.disableSplashScreenCb.Font = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-         this.disableSplashScreenCb.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(108)))), ((int)(((byte)(111)))), ((int)(((byte)(112)))));
-         this.disableSplashScreenCb.Location = new System.Drawing.Point(37, 279);
-         this.disableSplashScreenCb.Name = "disableSplashScreenCb";
-         this.disableSplashScreenCb.Size = new System.Drawing.Size(159, 19);
-         this.disableSplashScreenCb.TabIndex = 19;
-         this.disableSplashScreenCb.Text = "  Disable Splash Screen";
-         this.disableSplashScreenCb.UseVisualStyleBackColor = true;
-         this.disableSplashScreenCb.Click += new System.EventHandler(this.disableSplashScreenCb_Click);
+         this.garveRa1.AutoSize = true;
+         this.garveRa1.Font = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+         this.garveRa1.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(108)))), ((int)(((byte)(111)))), ((int)(((byte)(112)))));
+         this.garveRa1.Location = new System.Drawing.Point(37, 279);
+         this.garveRa1.Name = "garveRa1";
+         this.garveRa1.Size = new System.Drawing.Size(159, 19);
+         this.garveRa1.TabIndex = 19;
+         this.garveRa1.Text = "  Disable Splash Screen";
+         this.garveRa1.UseVisualStyleBackColor = true;
+         this.garveRa1.Click += new System.EventHandler(this.garveRa1_Click);
          // 
          // RalbeRix
          // 
@@ -417,7 +417,7 @@ namespace AlraVio
          this.BackColor = System.Drawing.Color.White;
          this.Controls.Add(this.allRightsReservedStringLbl);
          this.Controls.Add(this.applicationIconPb);
-         this.Controls.Add(this.disableSplashScreenCb);
+         this.Controls.Add(this.garveRa1);
          this.Controls.Add(this.supportLl);
          this.Controls.Add(this.label1);
          this.Controls.Add(this.websiteLl);
